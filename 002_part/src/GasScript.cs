@@ -1,0 +1,1191 @@
+using System;
+using System.Collections;
+using Boo.Lang.Runtime;
+using UnityEngine;
+using Object = UnityEngine.Object;
+using Random = UnityEngine.Random;
+
+/// <summary>
+/// Touch overlay for the car. Each frame it turns touches or tilt into the static input fields that
+/// other scripts read. It also sizes the buttons, drives the car's signal, stop and reverse lights,
+/// applies saved suspension settings and keeps best drift and jump scores.
+/// </summary>
+[Serializable]
+public class GasScript : MonoBehaviour
+{
+    private bool isDrag;
+
+    private bool isRace;
+
+    public GUITexture home;
+
+    public GUITexture settings;
+
+    public GUITexture gasPedal;
+
+    public GUITexture frenPedal;
+
+    public GUITexture handBrakeTexture;
+
+    public GUITexture handBrakeLeft;
+
+    public GUITexture boostButton;
+
+    public GUITexture restart;
+
+    public GUITexture reSpawn;
+
+    public GUITexture shiftUp;
+
+    public GUITexture shiftDown;
+
+    public GUITexture cameraTexture;
+
+    public GUITexture mirror;
+
+    public GUITexture f1;
+
+    public GUITexture left;
+
+    public GUITexture right;
+
+    public Texture2D handBrake1;
+
+    public Texture2D handBrake2;
+
+    public Texture2D handBrakeleft1;
+
+    public Texture2D handBrakeleft2;
+
+    public UILabel bestScore;
+
+    private float helezon;
+
+    private float camber;
+
+    private int suspensionType;
+
+    private object acceleration;
+
+    public HUDScript hud;
+
+    private VehicleParent car;
+
+    private bool DAMAGE;
+
+    private CarDamage damageFalse;
+
+    public CameraScript cameraScript;
+
+    public Component[] wheels;
+
+    public Component[] wheelColliders;
+
+    private float quality;
+
+    public bool noLight;
+
+    private Light RSignal;
+
+    private Light LSignal;
+
+    private Light RFrontSignal;
+
+    private Light LFrontSignal;
+
+    private Light RBackSignal;
+
+    private Light LBackSignal;
+
+    private Light RStop;
+
+    private Light LStop;
+
+    public float range = 20f;
+
+    public float spotAngle = 60f;
+
+    public float intensity = 1f;
+
+    private Light sceneLight;
+
+    public bool night;
+
+    public Material nightSkyBox;
+
+    private float signalTime;
+
+    private bool blinking;
+
+    public TextMesh stuntScore;
+
+    public TextMesh smallStuntScore;
+
+    private float maxDrift;
+
+    private float maxJump;
+
+    private float maxScore;
+
+    private float carScore;
+
+    private float driftScore;
+
+    private float jumpScore;
+
+    /// <summary>
+    /// These statics are shared input values. Each one holds its last written value until something
+    /// overwrites it, so a button that is never released stays pressed.
+    /// </summary>
+    [NonSerialized]
+    public static float accelAxisStatic;
+
+    [NonSerialized]
+    public static float gasAxisStatic;
+
+    [NonSerialized]
+    public static float flipAxisStatic;
+
+    [NonSerialized]
+    public static float brakeAxisStatic;
+
+    [NonSerialized]
+    public static float steerAxisStatic;
+
+    [NonSerialized]
+    public static float changeCamModeButtonStatic;
+
+    [NonSerialized]
+    public static float rollAxisStatic;
+
+    [NonSerialized]
+    public static float changeCamPosButtonStatic;
+
+    [NonSerialized]
+    public static float respawnButtonStatic;
+
+    [NonSerialized]
+    public static float resetButtonStatic;
+
+    [NonSerialized]
+    public static float upShiftButtonStatic;
+
+    [NonSerialized]
+    public static float downShiftButtonStatic;
+
+    [NonSerialized]
+    public static bool lookBackButtonStatic;
+
+    [NonSerialized]
+    public static bool boostButtonStatic;
+
+    [NonSerialized]
+    public static bool ebrakeButtonStatic;
+
+    /// <summary>
+    /// This mirrors ebrakeButtonStatic as 0 or 1. LateUpdate reads it to switch the stop lights.
+    /// </summary>
+    [NonSerialized]
+    public static int ebrakeButtonStaticF;
+
+    public bool directionControl;
+
+    public bool buttonsControl;
+
+    public bool isAcceleration;
+
+    /// <summary>
+    /// Tilt captured at Start. In drag mode steering is measured against this pose, not against
+    /// level.
+    /// </summary>
+    private Vector3 ilkPozisyon;
+
+    public mobileDirection direction;
+
+    public AudioSource horn;
+
+    public AudioClip hornClip;
+
+    public virtual void PlayHorn()
+    {
+        if (!horn.isPlaying)
+        {
+            horn.PlayOneShot(hornClip, hornClip.length);
+        }
+    }
+
+    
+
+    // Use this for initialization
+    public virtual void Start()
+    {
+        maxScore = PlayerPrefs.GetFloat("MaxScore1");
+        bestScore.alpha = 0;
+
+        // bool.Parse accepts only "True" or "False", in any letter case. Anything else, including
+        // a missing key, throws, and the catch falls back to false.
+        try
+        {
+            isDrag = bool.Parse(PlayerPrefs.GetString("isDrag"));
+        }
+        catch (Exception)
+        {
+            isDrag = false;
+        }
+
+        try
+        {
+            isRace = bool.Parse(PlayerPrefs.GetString("isRace"));
+        }
+        catch (Exception)
+        {
+            isRace = false;
+        }
+
+        try
+        {
+            DAMAGE = bool.Parse(PlayerPrefs.GetString("DAMAGE"));
+        }
+        catch (Exception)
+        {
+            DAMAGE = false;
+        }
+
+
+        try
+        {
+            // Exactly one mode is set when the stored value is 0, 1 or 2. PlayerPrefs.GetInt
+            // returns 0 for a missing key, so buttons are the default. Any other value leaves all
+            // three modes false, and the car then gets no steering input outside drag mode.
+            buttonsControl = PlayerPrefs.GetInt("_control") == 0 ? true : false;
+            isAcceleration = PlayerPrefs.GetInt("_control") == 1 ? true : false;
+            directionControl = PlayerPrefs.GetInt("_control") == 2 ? true : false;
+        }
+        catch (Exception)
+        {
+            this.buttonsControl = true;
+            isAcceleration = false;
+            directionControl = false;
+        }
+
+        this.ilkPozisyon = Input.acceleration;
+
+        // Every size below is a fraction of Screen.width, so the layout scales with the screen
+        // width only. Screen.width is an int, so "/ 10" and "/ 5" are integer divisions. Only the
+        // 7.5f, 3.75f and 2.5f divisors give fractions. Example at 1280 px: 1280 / 10 = 128, and
+        // 1280 / 7.5f / 2 = 85.33.
+        var size = Screen.width / 10;
+        // pixelInset is a Rect struct. It must be copied, changed and assigned back, because
+        // editing the copy alone changes nothing on screen.
+        Rect gasPedetInset = gasPedal.guiTexture.pixelInset;
+        gasPedetInset.width = size;
+        gasPedal.guiTexture.pixelInset = gasPedetInset;
+
+        // A negative offset of half the width centres the texture on its transform position. At
+        // 1280 px, 1280 / 5 / 2 = 128, so x = -128. The gas pedal itself is only 128 wide, so it
+        // sits off-centre to the right.
+        var x = -(Screen.width / 5 / 2);
+
+        Rect gasPedetInset1 = gasPedal.guiTexture.pixelInset;
+        gasPedetInset1.x = x;
+        gasPedal.guiTexture.pixelInset = gasPedetInset1;
+
+        var height = Screen.width / 5;
+        Rect gasPedetInset2 = gasPedal.guiTexture.pixelInset;
+        gasPedetInset2.height = height;
+        gasPedal.guiTexture.pixelInset = gasPedetInset2;
+
+        // This centres the pedal vertically on 1280 / 7.5f = 170.67 px, not on its 256 px height.
+        var y = -(Screen.width / 7.5f / 2);
+        Rect gasPedetInset3 = gasPedal.guiTexture.pixelInset;
+        gasPedetInset3.y = y;
+        gasPedal.guiTexture.pixelInset = gasPedetInset3;
+
+
+        var size3 = Screen.width / 5;
+        Rect gasPedetInset7 = frenPedal.guiTexture.pixelInset;
+        gasPedetInset7.width = size3;
+        frenPedal.guiTexture.pixelInset = gasPedetInset7;
+
+        var x3 = -(Screen.width / 5 / 2);
+
+        Rect gasPedetInset8 = frenPedal.guiTexture.pixelInset;
+        gasPedetInset8.x = x3;
+        frenPedal.guiTexture.pixelInset = gasPedetInset8;
+
+        var height4 = Screen.width / 7.5f;
+        Rect gasPedetInset9 = frenPedal.guiTexture.pixelInset;
+        gasPedetInset9.height = height4;
+        frenPedal.guiTexture.pixelInset = gasPedetInset9;
+
+        var y5 = -(Screen.width / 7.5f / 2);
+        Rect gasPedetInset10 = frenPedal.guiTexture.pixelInset;
+        gasPedetInset10.y = y5;
+        frenPedal.guiTexture.pixelInset = gasPedetInset10;
+
+
+
+        var size31 = Screen.width / 5;
+        Rect gasPedetInset71 = handBrakeTexture.guiTexture.pixelInset;
+        gasPedetInset71.width = size31;
+        handBrakeTexture.guiTexture.pixelInset = gasPedetInset71;
+
+        var x31 = -(Screen.width / 5 / 2);
+
+        Rect gasPedetInset81 = handBrakeTexture.guiTexture.pixelInset;
+        gasPedetInset81.x = x31;
+        handBrakeTexture.guiTexture.pixelInset = gasPedetInset81;
+
+        var height41 = Screen.width / 5;
+        Rect gasPedetInset91 = handBrakeTexture.guiTexture.pixelInset;
+        gasPedetInset91.height = height41;
+        handBrakeTexture.guiTexture.pixelInset = gasPedetInset91;
+
+        var y51 = -(Screen.width / 5 / 2);
+        Rect gasPedetInset101 = handBrakeTexture.guiTexture.pixelInset;
+        gasPedetInset101.y = y51;
+        handBrakeTexture.guiTexture.pixelInset = gasPedetInset101;
+
+
+        // Boost is 1280 / 3.75f / 2 = 170.67 px wide at 1280 px. It is centred with x = -85.33,
+        // which is half of width / 7.5f, and that equals half of its own width.
+        var size4 = Screen.width / 3.75f / 2;
+        Rect gasPedetInset11 = boostButton.guiTexture.pixelInset;
+        gasPedetInset11.width = size4;
+        boostButton.guiTexture.pixelInset = gasPedetInset11;
+
+        var x4 = -(Screen.width / 7.5f / 2);
+        Rect gasPedetInset12 = boostButton.guiTexture.pixelInset;
+        gasPedetInset12.x = x4;
+        boostButton.guiTexture.pixelInset = gasPedetInset12;
+
+
+        var height5 = Screen.width / 7.5f / 2;
+        Rect gasPedetInset13 = boostButton.guiTexture.pixelInset;
+        gasPedetInset13.height = height5;
+        boostButton.guiTexture.pixelInset = gasPedetInset13;
+
+        var y7 = -(Screen.width / 7.5f / 4);
+        Rect gasPedetInset14 = boostButton.guiTexture.pixelInset;
+        gasPedetInset14.y = y7;
+        boostButton.guiTexture.pixelInset = gasPedetInset14;
+
+
+
+        var size6 = Screen.width / 10;
+        Rect gasPedetInset20 = cameraTexture.guiTexture.pixelInset;
+        gasPedetInset20.width = size6;
+        cameraTexture.guiTexture.pixelInset = gasPedetInset20;
+
+        var x6 = -(Screen.width / 10 / 2);
+        Rect gasPedetInset21 = cameraTexture.guiTexture.pixelInset;
+        gasPedetInset21.x = x6;
+        cameraTexture.guiTexture.pixelInset = gasPedetInset21;
+
+        var size7 = Screen.width / 10;
+        Rect gasPedetInset22 = cameraTexture.guiTexture.pixelInset;
+        gasPedetInset22.height = size7;
+        cameraTexture.guiTexture.pixelInset = gasPedetInset22;
+
+        var y8 = -(Screen.width / 10 / 2);
+        Rect gasPedetInset23 = cameraTexture.guiTexture.pixelInset;
+        gasPedetInset23.y = y8;
+        cameraTexture.guiTexture.pixelInset = gasPedetInset23;
+
+
+
+        var size8 = Screen.width / 10;
+        Rect gasPedetInset24 = settings.guiTexture.pixelInset;
+        gasPedetInset24.width = size8;
+        settings.guiTexture.pixelInset = gasPedetInset24;
+
+        var x7 = -(Screen.width / 10 / 2);
+        Rect gasPedetInset25 = settings.guiTexture.pixelInset;
+        gasPedetInset25.x = x7;
+        settings.guiTexture.pixelInset = gasPedetInset25;
+
+        var size9 = Screen.width / 10;
+        Rect gasPedetInset26 = settings.guiTexture.pixelInset;
+        gasPedetInset26.height = size9;
+        settings.guiTexture.pixelInset = gasPedetInset26;
+
+        var y9 = -(Screen.width / 10 / 2);
+        Rect gasPedetInset27 = settings.guiTexture.pixelInset;
+        gasPedetInset27.y = y9;
+        settings.guiTexture.pixelInset = gasPedetInset27;
+
+
+        var size11 = Screen.width / 10;
+        Rect gasPedetInset28 = home.guiTexture.pixelInset;
+        gasPedetInset28.width = size11;
+        home.guiTexture.pixelInset = gasPedetInset28;
+
+        var x10 = -(Screen.width / 10 / 2);
+        Rect gasPedetInset29 = home.guiTexture.pixelInset;
+        gasPedetInset29.x = x10;
+        home.guiTexture.pixelInset = gasPedetInset29;
+
+        var size12 = Screen.width / 10;
+        Rect gasPedetInset30 = home.guiTexture.pixelInset;
+        gasPedetInset30.height = size12;
+        home.guiTexture.pixelInset = gasPedetInset30;
+
+        var y11 = -(Screen.width / 10 / 2);
+        Rect gasPedetInset31 = home.guiTexture.pixelInset;
+        gasPedetInset31.y = y11;
+        home.guiTexture.pixelInset = gasPedetInset31;
+
+        var size13 = Screen.width / 10;
+        Rect gasPedetInset32 = restart.guiTexture.pixelInset;
+        gasPedetInset32.width = size13;
+        restart.guiTexture.pixelInset = gasPedetInset32;
+
+        var x12 = -(Screen.width / 10 / 2);
+        Rect gasPedetInset33 = restart.guiTexture.pixelInset;
+        gasPedetInset33.x = x12;
+        restart.guiTexture.pixelInset = gasPedetInset33;
+
+        var size14 = Screen.width / 10;
+        Rect gasPedetInset34 = restart.guiTexture.pixelInset;
+        gasPedetInset34.height = size14;
+        restart.guiTexture.pixelInset = gasPedetInset34;
+
+        var y13 = -(Screen.width / 10 / 2);
+        Rect gasPedetInset35 = restart.guiTexture.pixelInset;
+        gasPedetInset35.y = y13;
+        restart.guiTexture.pixelInset = gasPedetInset35;
+
+
+        var size15 = Screen.width / 5;
+        Rect gasPedetInset36 = right.guiTexture.pixelInset;
+        gasPedetInset36.width = size15;
+        right.guiTexture.pixelInset = gasPedetInset36;
+
+        var x15 = -(Screen.width / 5 / 2);
+        Rect gasPedetInset37 = right.guiTexture.pixelInset;
+        gasPedetInset37.x = x15;
+        right.guiTexture.pixelInset = gasPedetInset37;
+
+        var size17 = Screen.width / 5;
+        Rect gasPedetInset40 = right.guiTexture.pixelInset;
+        gasPedetInset40.height = size17;
+        right.guiTexture.pixelInset = gasPedetInset40;
+
+        var y18 = -(Screen.width / 5 / 2);
+        Rect gasPedetInset41 = right.guiTexture.pixelInset;
+        gasPedetInset41.y = y18;
+        right.guiTexture.pixelInset = gasPedetInset41;
+
+
+        var size19 = Screen.width / 5;
+        Rect gasPedetInset44 = left.guiTexture.pixelInset;
+        gasPedetInset44.width = size19;
+        left.guiTexture.pixelInset = gasPedetInset44;
+
+        var x21 = -(Screen.width / 5 / 2);
+        Rect gasPedetInset45 = left.guiTexture.pixelInset;
+        gasPedetInset45.x = x21;
+        left.guiTexture.pixelInset = gasPedetInset45;
+
+        var size21 = Screen.width / 5;
+        Rect gasPedetInset47 = left.guiTexture.pixelInset;
+        gasPedetInset47.height = size21;
+        left.guiTexture.pixelInset = gasPedetInset47;
+
+        var y24 = -(Screen.width / 5 / 2);
+        Rect gasPedetInset48 = left.guiTexture.pixelInset;
+        gasPedetInset48.y = y24;
+        left.guiTexture.pixelInset = gasPedetInset48;
+
+
+        // The left-hand handbrake is the widest control at 1280 / 2.5f = 512 px. It is half as
+        // tall as it is wide and centred on both axes.
+        var size22 = Screen.width / 2.5f;
+        Rect gasPedetInset49 = handBrakeLeft.guiTexture.pixelInset;
+        gasPedetInset49.width = size22;
+        handBrakeLeft.guiTexture.pixelInset = gasPedetInset49;
+
+        var x25 = -(Screen.width / 2.5f / 2);
+        Rect gasPedetInset50 = handBrakeLeft.guiTexture.pixelInset;
+        gasPedetInset50.x = x25;
+        handBrakeLeft.guiTexture.pixelInset = gasPedetInset50;
+
+        var size24 = Screen.width / 2.5f / 2;
+        Rect gasPedetInset52 = handBrakeLeft.guiTexture.pixelInset;
+        gasPedetInset52.height = size24;
+        handBrakeLeft.guiTexture.pixelInset = gasPedetInset52;
+
+        var y27 = -(Screen.width / 2.5f / 4);
+        Rect gasPedetInset53 = handBrakeLeft.guiTexture.pixelInset;
+        gasPedetInset53.y = y27;
+        handBrakeLeft.guiTexture.pixelInset = gasPedetInset53;
+
+
+        // f1 is width / 20 wide and width / 10 tall. Its y offset is a full width / 20, which is
+        // half its height, so it is centred.
+        var size25 = Screen.width / 10 / 2;
+        Rect gasPedetInset54 = f1.guiTexture.pixelInset;
+        gasPedetInset54.width = size25;
+        f1.guiTexture.pixelInset = gasPedetInset54;
+
+        var x28 = -(Screen.width / 10 / 4);
+        Rect gasPedetInset55 = f1.guiTexture.pixelInset;
+        gasPedetInset55.x = x28;
+        f1.guiTexture.pixelInset = gasPedetInset55;
+
+        var size27 = Screen.width / 5 / 2;
+        Rect gasPedetInset57 = f1.guiTexture.pixelInset;
+        gasPedetInset57.height = size27;
+        f1.guiTexture.pixelInset = gasPedetInset57;
+
+        var y30 = -(Screen.width / 10 / 2);
+        Rect gasPedetInset58 = f1.guiTexture.pixelInset;
+        gasPedetInset58.y = y30;
+        f1.guiTexture.pixelInset = gasPedetInset58;
+
+
+        var size28 = Screen.width / 7.5f;
+        Rect gasPedetInset59 = shiftUp.guiTexture.pixelInset;
+        gasPedetInset59.width = size28;
+        shiftUp.guiTexture.pixelInset = gasPedetInset59;
+
+        var x31_ = -(Screen.width / 7.5f / 2);
+        Rect gasPedetInset60 = shiftUp.guiTexture.pixelInset;
+        gasPedetInset60.x = x31_;
+        shiftUp.guiTexture.pixelInset = gasPedetInset60;
+
+        var size30 = Screen.width / 3.75f;
+        Rect gasPedetInset62 = shiftUp.guiTexture.pixelInset;
+        gasPedetInset62.height = size30;
+        shiftUp.guiTexture.pixelInset = gasPedetInset62;
+
+        var y33 = -(Screen.width / 3.75f / 2);
+        Rect gasPedetInset63 = shiftUp.guiTexture.pixelInset;
+        gasPedetInset63.y = y33;
+        shiftUp.guiTexture.pixelInset = gasPedetInset63;
+
+        var size31_ = Screen.width / 7.5f;
+        Rect gasPedetInset64 = shiftDown.guiTexture.pixelInset;
+        gasPedetInset64.width = size31_;
+        shiftDown.guiTexture.pixelInset = gasPedetInset64;
+
+        var x34 = -(Screen.width / 7.5f / 2);
+        Rect gasPedetInset65 = shiftDown.guiTexture.pixelInset;
+        gasPedetInset65.x = x34;
+        shiftDown.guiTexture.pixelInset = gasPedetInset65;
+
+        var size33 = Screen.width / 3.75f;
+        Rect gasPedetInset67 = shiftDown.guiTexture.pixelInset;
+        gasPedetInset67.height = size33;
+        shiftDown.guiTexture.pixelInset = gasPedetInset67;
+
+        var y36 = -(Screen.width / 3.75f / 2);
+        Rect gasPedetInset68 = shiftDown.guiTexture.pixelInset;
+        gasPedetInset68.y = y36;
+        shiftDown.guiTexture.pixelInset = gasPedetInset68;
+
+        // The level is stored but not read in this class.
+        quality = QualitySettings.GetQualityLevel();
+
+        // FindObjectOfType returns the first Light of any type in the scene. The check below
+        // therefore turns it off only if that light happens to be directional.
+        if (!sceneLight)
+        {
+            sceneLight = (Light) FindObjectOfType(typeof(Light));
+        }
+
+        if (night && sceneLight && sceneLight.type == LightType.Directional)
+        {
+            sceneLight.enabled = false;
+        }
+
+        if (night)
+        {
+            RenderSettings.skybox = nightSkyBox;
+        }
+
+        // Drag mode uses shift buttons and tilt steering, so the handbrake, boost and steering
+        // controls are hidden. The other modes hide the shift buttons and show only the steering
+        // control that belongs to the chosen mode.
+        if (isDrag)
+        {
+            boostButton.guiTexture.enabled = false;
+            handBrakeTexture.guiTexture.enabled = false;
+            handBrakeLeft.guiTexture.enabled = false;
+
+            f1.gameObject.guiTexture.enabled = false;
+            left.gameObject.guiTexture.enabled = false;
+            right.gameObject.guiTexture.enabled = false;
+            direction.enabled = false;
+        }
+        else
+        {
+            shiftUp.guiTexture.enabled = false;
+            shiftDown.guiTexture.enabled = false;
+
+            if (this.buttonsControl)
+            {
+                direction.enabled = false;
+                handBrakeLeft.guiTexture.enabled = false;
+                handBrakeTexture.guiTexture.enabled = true;
+                left.guiTexture.enabled = true;
+                right.guiTexture.enabled = true;
+            }
+            else if (this.directionControl)
+            {
+                direction.enabled = true;
+                handBrakeLeft.guiTexture.enabled = false;
+                handBrakeTexture.guiTexture.enabled = true;
+                left.guiTexture.enabled = false;
+                right.guiTexture.enabled = false;
+            }
+            else if (isAcceleration)
+            {
+                direction.enabled = false;
+                handBrakeLeft.guiTexture.enabled = true;
+                handBrakeTexture.guiTexture.enabled = false;
+
+                left.guiTexture.enabled = false;
+                right.guiTexture.enabled = false;
+            }
+        }
+    }
+
+    public virtual void FixedUpdate()
+    {
+        // Steering is read in FixedUpdate so it follows the physics rate. The pedals and buttons
+        // are read in Update.
+        if (!isDrag)
+        {
+            if (buttonsControl)
+            {
+                Touch[] array = Input.touches;
+                int length = array.Length;
+
+                // Every touch writes the shared value, so when several touches lie on the arrows
+                // the last one in the array decides. Steering returns to 0 only when a touch ends
+                // on an arrow. A finger that slides off an arrow leaves the last direction in
+                // place.
+                for (int i = 0; i < length; i++)
+                {
+                    var touch = array[i];
+                    if (left.HitTest(touch.position) && touch.phase != TouchPhase.Ended)
+                    {
+                        steerAxisStatic = -1;
+                    }
+                    else if (right.HitTest(touch.position) && touch.phase != TouchPhase.Ended)
+                    {
+                        steerAxisStatic = 1;
+                    }
+                    else if (left.HitTest(touch.position) || right.HitTest(touch.position))
+                    {
+                        if (touch.phase == TouchPhase.Ended)
+                        {
+                            steerAxisStatic = 0;
+                        }
+                    }
+                }
+            }
+            else if (directionControl)
+            {
+                // The sign is inverted so that the value coming from mobileDirection matches the
+                // car's steering direction.
+                steerAxisStatic = -mobileDirection._egim;
+            }
+            else if (isAcceleration)
+            {
+                // ReSharper disable once Unity.PerformanceCriticalCodeInvocation
+                steerAxisStatic = Input.acceleration.x <= 0 ? -1 : 1;
+            }
+        }
+        else
+        {
+            // ReSharper disable once Unity.PerformanceCriticalCodeInvocation
+            steerAxisStatic = (Input.acceleration.x - ilkPozisyon.x) <= 0 ? -1 : 1;
+            // Gears come from the shift buttons in drag mode, so automatic shifting is switched
+            // off on every physics step.
+            if (car.autoShift)
+            {
+                car.autoShift = false;
+            }
+
+            if (!noLight)
+            {
+                StartCoroutine(BlinkSignal(0.5f));
+            }
+        }
+    }
+
+    public virtual void Update()
+    {
+        if (car)
+        {
+            // The horn follows the engine, so its sound comes from the car.
+            horn.transform.position = car.engine.transform.position;
+        }
+
+        Touch touch;
+        Touch[] array = Input.touches;
+        int length = array.Length;
+
+        // One-shot buttons (horn, respawn, camera) are set to 1 only on the touch's Began phase
+        // and reset to 0 on any other touch. Each is therefore true for at most one frame, and a
+        // later touch in the same array can clear it.
+        for (int i = 0; i < length; i++)
+        {
+            touch = array[i];
+            if (restart.HitTest(touch.position) && touch.phase == TouchPhase.Began)
+            {
+                PlayHorn();
+            }
+
+            if (reSpawn.HitTest(touch.position) && touch.phase == TouchPhase.Began)
+            {
+                respawnButtonStatic = 1;
+            }
+            else
+            {
+                respawnButtonStatic = 0;
+            }
+
+            if (boostButton.HitTest(touch.position) && touch.phase != TouchPhase.Ended)
+            {
+                boostButtonStatic = true;
+            }
+            else if (boostButton.HitTest(touch.position) && touch.phase == TouchPhase.Ended)
+            {
+                boostButtonStatic = false;
+            }
+
+            if (cameraTexture.HitTest(touch.position) && touch.phase == TouchPhase.Began)
+            {
+                changeCamPosButtonStatic = 1;
+            }
+            else
+            {
+                changeCamPosButtonStatic = 0;
+            }
+
+            if (mirror.HitTest(touch.position) && touch.phase == TouchPhase.Began)
+            {
+                lookBackButtonStatic = true;
+            }
+            else if (mirror.HitTest(touch.position) && touch.phase == TouchPhase.Ended)
+            {
+                lookBackButtonStatic = false;
+            }
+
+            // Throttle is set only while a finger rests Stationary on a pedal. Began does not set
+            // it, and Moved clears it. If both pedals are hit, gas takes precedence over brake.
+            if (gasPedal.HitTest(touch.position) && touch.phase == TouchPhase.Stationary)
+            {
+                gasAxisStatic = accelAxisStatic = 1f;
+            }
+            else if (frenPedal.HitTest(touch.position) && touch.phase == TouchPhase.Stationary)
+            {
+                gasAxisStatic = accelAxisStatic = -1f;
+            }
+            else if (frenPedal.HitTest(touch.position) || gasPedal.HitTest(touch.position))
+            {
+                if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Moved)
+                {
+                    gasAxisStatic = accelAxisStatic = 0;
+                }
+            }
+        }
+
+        if (isDrag)
+        {
+            int length2 = array.Length;
+
+            for (int i = 0; i < length2; i++)
+            {
+                touch = array[i];
+                if (shiftUp.HitTest(touch.position) && touch.phase == TouchPhase.Began)
+                {
+                    upShiftButtonStatic = 1;
+                }
+                else
+                {
+                    upShiftButtonStatic = 0;
+                }
+
+                if (shiftDown.HitTest(touch.position) && touch.phase == TouchPhase.Began)
+                {
+                    downShiftButtonStatic = 1;
+                }
+                else
+                {
+                    downShiftButtonStatic = 0;
+                }
+            }
+        }
+        else
+        {
+            int length3 = array.Length;
+            for (int i = 0; i < length3; i++)
+            {
+                touch = array[i];
+                // In tilt mode the left-hand handbrake is used. In every other mode the right-hand
+                // one is used. Either way, the texture swap shows the pressed state.
+                if (!isAcceleration || this.buttonsControl)
+                {
+                    if (handBrakeTexture.HitTest(touch.position) && (touch.phase == TouchPhase.Stationary ||
+                                                                     touch.phase == TouchPhase.Began ||
+                                                                     touch.phase == TouchPhase.Moved))
+                    {
+                        handBrakeTexture.texture = handBrake2;
+                        ebrakeButtonStaticF = 1;
+                        ebrakeButtonStatic = true;
+                    }
+                    else if (handBrakeTexture.HitTest(touch.position) && touch.phase == TouchPhase.Ended)
+                    {
+                        handBrakeTexture.texture = handBrake1;
+                        ebrakeButtonStaticF = 0;
+                        ebrakeButtonStatic = false;
+                    }
+                }
+                else
+                {
+                    if (handBrakeLeft.HitTest(touch.position) && (touch.phase == TouchPhase.Stationary ||
+                                                                  touch.phase == TouchPhase.Began ||
+                                                                  touch.phase == TouchPhase.Moved))
+                    {
+                        handBrakeLeft.texture = handBrakeleft2;
+                        ebrakeButtonStaticF = 1;
+                        ebrakeButtonStatic = true;
+                    }
+                    else if (handBrakeLeft.HitTest(touch.position) && touch.phase == TouchPhase.Ended)
+                    {
+                        handBrakeLeft.texture = handBrakeleft1;
+                        ebrakeButtonStaticF = 0;
+                        ebrakeButtonStatic = false;
+                    }
+                }
+
+                // Any touch that is on neither pedal starts the hazard blink. A touch on a pedal
+                // clears blinking, which lets the steering indicators run again.
+                if (!frenPedal.HitTest(touch.position) && !gasPedal.HitTest(touch.position))
+                {
+                    if (!noLight)
+                    {
+                        StartCoroutine(BlinkSignal(0.5f));
+                    }
+                }
+                else
+                {
+                    blinking = false;
+                }
+            }
+        }
+    }
+
+    public virtual void LateUpdate()
+    {
+        // The settings are re-read every frame, so changes made in a settings screen take effect
+        // without a restart. The cast to int truncates a stored suspension type such as 2.7 to 2.
+        helezon = PlayerPrefs.GetFloat("Helezon");
+        camber = PlayerPrefs.GetFloat("Camber");
+        suspensionType = (int) PlayerPrefs.GetFloat("SuspensionType");
+
+        // The car is taken from the HUD on the first frame it is available. The code below
+        // dereferences it without a further check.
+        if (!car)
+        {
+            car = hud.targetScript;
+        }
+
+        if (!this.noLight)
+        {
+            // Light components are looked up by child name only while the cached field is empty.
+            // After that the cached references are reused.
+            car.transform.FindChild("Light").gameObject.SetActive(true);
+
+            if (!this.RSignal)
+            {
+                this.RSignal =
+                    (Light) car.transform.FindChild("Light").FindChild("RSignal").GetComponent(typeof(Light));
+            }
+
+            if (!LSignal)
+            {
+                LSignal = (Light) car.transform.FindChild("Light").FindChild("LSignal").GetComponent(typeof(Light));
+            }
+
+            if (!RFrontSignal)
+            {
+                RFrontSignal = (Light) car.transform.FindChild("Light").FindChild("RFrontSignal")
+                    .GetComponent(typeof(Light));
+            }
+
+            if (!LFrontSignal)
+            {
+                LFrontSignal = (Light) car.transform.FindChild("Light").FindChild("LFrontSignal")
+                    .GetComponent(typeof(Light));
+            }
+
+            if (!RBackSignal)
+            {
+                RBackSignal =
+                    (Light) car.transform.FindChild("Light").FindChild("RBackSignal").GetComponent(typeof(Light));
+            }
+
+            if (!LBackSignal)
+            {
+                LBackSignal =
+                    (Light) car.transform.FindChild("Light").FindChild("LBackSignal").GetComponent(typeof(Light));
+            }
+
+            if (!RStop)
+            {
+                RStop = (Light) car.transform.FindChild("Light").FindChild("RStop").GetComponent(typeof(Light));
+            }
+
+            if (!LStop)
+            {
+                LStop = (Light) car.transform.FindChild("Light").FindChild("LStop").GetComponent(typeof(Light));
+            }
+        }
+
+        // Wheels and colliders are collected once. An array assigned in the inspector is kept as
+        // given.
+        if (wheelColliders.Length == 0)
+        {
+            wheelColliders = car.transform.GetComponentsInChildren(typeof(WheelCollider));
+        }
+
+        if (wheels.Length == 0)
+        {
+            wheels = car.transform.GetComponentsInChildren(typeof(CarWheelScript));
+        }
+
+        foreach (var wheelCollider in wheelColliders)
+        {
+            var w = (WheelCollider) wheelCollider;
+            // For example, a Helezon value of 0.9 gives a suspension distance of 0.3.
+            w.suspensionDistance = helezon / 3;
+        }
+
+        foreach (var wheel in wheels)
+        {
+            var w = (CarWheelScript) wheel;
+            // For example, a Camber value of 0.5 gives a camber factor of 10.
+            w.camberFactor = camber * 20;
+            w.suspensionType = suspensionType;
+        }
+
+
+        // A drag race caps the car at 40 drive and 4 gears every frame, overriding the car's own
+        // values.
+        if (isDrag && isRace)
+        {
+            car.maxDrive = 40;
+            car.maxGears = 4;
+        }
+
+        maxDrift = PlayerPrefs.GetFloat("MaxDrift");
+        maxJump = PlayerPrefs.GetFloat("MaxJump");
+
+        // Scores are the car's drift distance and the larger of its air distance and air height,
+        // each rounded to a whole number.
+        driftScore = Mathf.Round(car.driftDist * 1);
+        jumpScore = Mathf.Round(Mathf.Max(car.airDistance, car.airHeight) * 1);
+
+        // The yellow test runs first, so a drift of 50 with a jump of 150 shows yellow, not green.
+        // Green appears only when neither score is in the range 25 to 99.
+        if ((driftScore >= 25 && driftScore <= 99) || (jumpScore >= 25 && jumpScore <= 99))
+        {
+            stuntScore.color = Color.yellow;
+        }
+        else if (driftScore >= 100 || jumpScore >= 100)
+        {
+            stuntScore.color = Color.green;
+        }
+        else if (driftScore < 25 || jumpScore < 25)
+        {
+            stuntScore.color = Color.white;
+        }
+
+        // ShowBest starts on every frame the drift score beats the stored best. Each run keeps the
+        // label visible for 5 seconds from its own start.
+        if (driftScore > maxDrift)
+        {
+            PlayerPrefs.SetFloat("MaxDrift", driftScore);
+            StartCoroutine(ShowBest());
+        }
+
+        if (jumpScore > maxJump)
+        {
+            PlayerPrefs.SetFloat("MaxJump", jumpScore);
+        }
+
+        // While drifting, the stored total is snapshotted and the pending score is drift times
+        // 100. Once drifting stops, the snapshot plus the pending score is saved every frame.
+        // Example: a stored total of 500 and a drift of 12 give 1200, and 1700 is saved.
+        if (car.drifting)
+        {
+            maxScore = PlayerPrefs.GetFloat("MaxScore1");
+            carScore = driftScore * 100;
+        }
+        else
+        {
+            PlayerPrefs.SetFloat("MaxScore1", maxScore + carScore);
+            PlayerPrefs.Save();
+        }
+
+        // When the car has neither throttle nor steering input, it flashes its hazards.
+        if (Math.Abs(car.accelInput) <= 0 && Math.Abs(car.steerInput) <= 0)
+        {
+            if (!noLight)
+            {
+                StartCoroutine(BlinkSignal(0.5f));
+            }
+            else
+            {
+                blinking = false;
+            }
+        }
+
+        if (!noLight)
+        {
+            // The reverse check runs after this one, so reverse gear turns the stop lights on even
+            // when the handbrake is off.
+            if (ebrakeButtonStaticF > 0)
+            {
+                RStop.gameObject.SetActive(true);
+                LStop.gameObject.SetActive(true);
+            }
+            else
+            {
+                RStop.gameObject.SetActive(false);
+                LStop.gameObject.SetActive(false);
+            }
+
+            if (car.gear < 0)
+            {
+                RBackSignal.gameObject.SetActive(true);
+                LBackSignal.gameObject.SetActive(true);
+
+                RStop.gameObject.SetActive(true);
+                LStop.gameObject.SetActive(true);
+            }
+            else
+            {
+                RBackSignal.gameObject.SetActive(false);
+                LBackSignal.gameObject.SetActive(false);
+            }
+
+            // Indicators follow only the sign of the steering input. They are suppressed while
+            // blinking is set, so the hazards take precedence.
+            if (steerAxisStatic < 0 && blinking == false)
+            {
+                StartCoroutine(BlinkLeftSignal(0.35f));
+
+                RSignal.gameObject.SetActive(false);
+                RFrontSignal.gameObject.SetActive(false);
+            }
+            else if (steerAxisStatic > 0 && blinking == false)
+            {
+                StartCoroutine(BlinkRightSignal(0.35f));
+
+                LSignal.gameObject.SetActive(false);
+                LFrontSignal.gameObject.SetActive(false);
+            }
+            else if (!blinking && !noLight)
+            {
+                RSignal.gameObject.SetActive(false);
+                LSignal.gameObject.SetActive(false);
+                RFrontSignal.gameObject.SetActive(false);
+                LFrontSignal.gameObject.SetActive(false);
+            }
+        }
+    }
+
+    /// <summary>
+    /// All three blink routines share signalTime. The lights come on when the timer is spent, and
+    /// the timer is reset after a 0.5 s wait. Otherwise each call counts the timer down by one
+    /// frame's time and turns the lights off. A new routine is started each frame, and this
+    /// alternation is what produces the blink.
+    /// </summary>
+    public virtual IEnumerator BlinkLeftSignal(float setTime)
+    {
+        if (signalTime <= 0)
+        {
+            LSignal.gameObject.SetActive(true);
+            LFrontSignal.gameObject.SetActive(true);
+            yield return new WaitForSeconds(0.5f);
+            signalTime = setTime;
+        }
+        else
+        {
+            signalTime -= Time.deltaTime;
+            LSignal.gameObject.SetActive(false);
+            LFrontSignal.gameObject.SetActive(false);
+        }
+    }
+
+    public virtual IEnumerator BlinkRightSignal(float setTime)
+    {
+        if (signalTime <= 0)
+        {
+            RSignal.gameObject.SetActive(true);
+            RFrontSignal.gameObject.SetActive(true);
+            yield return new WaitForSeconds(0.5f);
+            signalTime = setTime;
+        }
+        else
+        {
+            signalTime -= Time.deltaTime;
+            RSignal.gameObject.SetActive(false);
+            RFrontSignal.gameObject.SetActive(false);
+        }
+    }
+
+    /// <summary>
+    /// This sets blinking, which stops the steering indicators in LateUpdate until something clears
+    /// it.
+    /// </summary>
+    public virtual IEnumerator BlinkSignal(float setTime)
+    {
+        blinking = true;
+        if (signalTime <= 0)
+        {
+            RSignal.gameObject.SetActive(true);
+            LSignal.gameObject.SetActive(true);
+            RFrontSignal.gameObject.SetActive(true);
+            LFrontSignal.gameObject.SetActive(true);
+            yield return new WaitForSeconds(0.5f);
+            signalTime = setTime;
+        }
+        else
+        {
+            signalTime -= Time.deltaTime;
+            RSignal.gameObject.SetActive(false);
+            LSignal.gameObject.SetActive(false);
+            RFrontSignal.gameObject.SetActive(false);
+            LFrontSignal.gameObject.SetActive(false);
+        }
+    }
+
+    /// <summary>
+    /// This flips only tilt mode. The other mode flags are left as they are.
+    /// </summary>
+    public virtual void Switch()
+    {
+        isAcceleration = !isAcceleration;
+    }
+
+    public virtual IEnumerator ShowBest()
+    {
+        bestScore.alpha = 1;
+        // The text shows the maxDrift field, which was read from PlayerPrefs at the start of that
+        // frame.
+        bestScore.text = "Your Best: +" + maxDrift.ToString("n0");
+        yield return new WaitForSeconds(5);
+        bestScore.alpha = 0;
+    }
+
+    public virtual void Main()
+    {
+    }
+}
