@@ -35,7 +35,7 @@ public class SetSettings : MonoBehaviour
 	{
 		__control = PlayerPrefs.GetString ("control");
 		// TryParse leaves the flag false when the key is missing or the text is not a boolean.
-		_smartCar = bool.Parse(PlayerPrefs.GetString ("smartCar"));
+		bool.TryParse(PlayerPrefs.GetString ("smartCar"), out _smartCar);
 		bool.TryParse(PlayerPrefs.GetString ("DAMAGE"), out _DAMAGE);
 		smartCar.value = _smartCar;
 		DAMAGE.value = _DAMAGE;

@@ -116,11 +116,11 @@ public class AICarScript : MonoBehaviour
 		// GetPath picks one of these groups at random, so at least one must exist.
 		pathGroup = GameObject.FindGameObjectsWithTag(pointTag);
 		ai = (VehicleParent) transform.GetComponent("VehicleParent");
+		GetPath();
 		if (isRandom)
 		{
 			currentPathObj = UnityEngine.Random.Range(0, path_objs.length);
 		}
-		GetPath();
 	}
 
 	public virtual void GetPath()

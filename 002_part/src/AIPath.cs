@@ -65,12 +65,12 @@ public class AIPath : MonoBehaviour
 				disp.Dispose();
 			}
 		}
-		for (int i = 0; i < path.length - 1; i++)
+		for (int i = 0; i < path.length; i++)
 		{
 			Transform point = (Transform) path[i];
 			Vector3 point1 = point.position;
 			// Starting lines at i = 1 leaves out the root, so lines join only waypoints. With
-			// fewer than three entries nothing is drawn.
+			// fewer than two entries nothing is drawn.
 			if (i > 0)
 			{
 				Transform prePoint = (Transform) path[i - 1];

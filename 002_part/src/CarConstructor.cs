@@ -73,10 +73,10 @@ public class CarConstructor : MonoBehaviour
 		wheel_FR.transform.parent = suspension_FR_wheel.transform;
 		wheel_RL.transform.parent = suspension_RL_wheel.transform;
 		wheel_RR.transform.parent = suspension_RR_wheel.transform;
-		wheel_FL.transform.position = Vector3.zero;
-		wheel_FR.transform.position = Vector3.zero;
-		wheel_RL.transform.position = Vector3.zero;
-		wheel_RR.transform.position = Vector3.zero;
+		wheel_FL.transform.localPosition = Vector3.zero;
+		wheel_FR.transform.localPosition = Vector3.zero;
+		wheel_RL.transform.localPosition = Vector3.zero;
+		wheel_RR.transform.localPosition = Vector3.zero;
 	}
 
 	public virtual void Main()

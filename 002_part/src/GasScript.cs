@@ -977,7 +977,7 @@ public class GasScript : MonoBehaviour
 
         // A drag race caps the car at 40 drive and 4 gears every frame, overriding the car's own
         // values.
-        if (isDrag && isRace)
+        if (isDrag)
         {
             car.maxDrive = 40;
             car.maxGears = 4;

@@ -6,6 +6,9 @@ using System.Net;
 [Serializable]
 public class InternetController : MonoBehaviour
 {
+	// The address the check opens; a level, or a test, may point it elsewhere.
+	public string address = "http://www.google.com";
+
 	public InternetController()
 	{
 	}
@@ -35,7 +38,7 @@ public class InternetController : MonoBehaviour
 			webClient = new System.Net.WebClient();
 			// This call blocks until the request finishes. Any exception, such as DNS failure or
 			// timeout, counts as offline.
-			stream = webClient.OpenRead("http://www.google.com");
+			stream = webClient.OpenRead(address);
 			return true;
 		}
 		catch (Exception)

@@ -256,9 +256,9 @@ public class RaceManager : MonoBehaviour
 		// after the finish.
 		if (!showScore)
 		{
-			// Reward is 25000 times (place index + 1). Index 0 earns 25000 and index 2 earns
-			// 75000.
-			PlayerPrefs.SetFloat("MaxScore1", PlayerPrefs.GetFloat("MaxScore1") + maxScore * (wichOne + 1));
+			// Reward is 25000 divided by (place index + 1). Index 0 earns 25000 and index 2 earns
+			// 8333.
+			PlayerPrefs.SetFloat("MaxScore1", PlayerPrefs.GetFloat("MaxScore1") + maxScore / (wichOne + 1));
 			PlayerPrefs.Save();
 		}
 		buttons.SetActive(false);
