@@ -73,7 +73,7 @@ namespace UnityEngine
 
     public struct ContactPoint
     {
-        public Vector3 point, normal;
+        public Vector3 normal;
     }
 
     public class Collision
@@ -164,7 +164,6 @@ namespace UnityEngine
     public class TextMesh : Component
     {
         public Color color = Color.white;
-        public string text = "";
     }
 
     /// <summary>A screen-space texture: its rect is transform.position scaled by the screen, plus pixelInset.</summary>
