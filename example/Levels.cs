@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -40,6 +41,10 @@ namespace Example
             go.transform.parent = parent;
             return go;
         }
+
+        /// <summary>The first active component of a type, or the first that fits; null if none.</summary>
+        public static T Find<T>(Func<T, bool> which = null) where T : UnityEngine.Object =>
+            ((T[]) UnityEngine.Object.FindObjectsOfType(typeof(T))).FirstOrDefault(which ?? (found => true));
 
         /// <summary>A touch in the middle of a control as GasScript has sized it.</summary>
         public static Touch TouchOn(GUITexture control, TouchPhase phase, int finger = 0)

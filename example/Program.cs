@@ -5,6 +5,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using UnityEngine;
+using static Example.Levels;
 
 namespace Example
 {
@@ -61,9 +62,6 @@ namespace Example
             Console.WriteLine($"Places: {string.Join(", ", race.winners.Select(car => car ? car.name : "-"))}; win panel {shown + 1} shown; stored score {PlayerPrefs.GetFloat("MaxScore1")}");
             foreach (string line in Host.Log.Distinct()) Console.WriteLine("Logged: " + line);
         }
-
-        static T Find<T>(Func<T, bool> which = null) where T : UnityEngine.Object =>
-            ((T[]) UnityEngine.Object.FindObjectsOfType(typeof(T))).First(which ?? (found => true));
 
         /// <summary>Answers every request on a loopback port with a small page; gives its address.</summary>
         public static string ServePage()

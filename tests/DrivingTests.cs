@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Example;
+using static Example.Levels;
 using UnityEngine;
 using Xunit;
 

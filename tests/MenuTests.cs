@@ -2,6 +2,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using Example;
+using static Example.Levels;
 using UnityEngine;
 using Xunit;
 

@@ -1,5 +1,6 @@
 using System.Linq;
 using Example;
+using static Example.Levels;
 using UnityEngine;
 using Xunit;
 

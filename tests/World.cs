@@ -1,7 +1,7 @@
 using System;
-using System.Linq;
 using System.Reflection;
 using Example;
+using static Example.Levels;
 using UnityEngine;
 using Xunit;
 
@@ -20,9 +20,6 @@ public abstract class World
         UnityEngine.Random.seed = 1;
         Levels.Register();
     }
-
-    protected static T Find<T>(Func<T, bool> which = null) where T : UnityEngine.Object =>
-        ((T[]) UnityEngine.Object.FindObjectsOfType(typeof(T))).FirstOrDefault(which ?? (found => true));
 
     /// <summary>Picks the mode on the menu and stores the control mode, then runs the race level's first frame.</summary>
     protected static RaceManager Race(TypeSwitch.raceType mode, int control = 0)

@@ -92,7 +92,7 @@ namespace UnityEngine
             hit = default;
             float best = distance;
             Vector3 d = direction.normalized;
-            foreach (Collider c in GameObject.Live().SelectMany(go => go.components).OfType<Collider>())
+            foreach (Collider c in GameObject.LiveComponents().OfType<Collider>())
             {
                 Bounds b = c.bounds;
                 if (b.Contains(origin)) continue;

@@ -93,7 +93,7 @@ namespace UnityEngine
         static void OneFrame()
         {
             inFrame = true;
-            MonoBehaviour[] behaviours = GameObject.Live().SelectMany(go => go.components).OfType<MonoBehaviour>().ToArray();
+            MonoBehaviour[] behaviours = GameObject.LiveComponents().OfType<MonoBehaviour>().ToArray();
             foreach (MonoBehaviour b in behaviours.Where(b => b.enabled && !b.started))
             {
                 b.started = true;

@@ -46,7 +46,7 @@ namespace UnityEngine
         /// <summary>The components of the asked type on active scene objects, as an array of that type.</summary>
         public static Object[] FindObjectsOfType(Type type)
         {
-            Component[] found = GameObject.Live().SelectMany(go => go.components).Where(type.IsInstanceOfType).ToArray();
+            Component[] found = GameObject.LiveComponents().Where(type.IsInstanceOfType).ToArray();
             System.Array typed = System.Array.CreateInstance(type, found.Length);
             found.CopyTo(typed, 0);
             return (Object[]) typed;
@@ -111,6 +111,7 @@ namespace UnityEngine
         internal bool live => !destroyed && !transform.root.gameObject.prefab;
 
         internal static IEnumerable<GameObject> Live() => all.Where(go => go.live && go.activeInHierarchy).ToArray();
+        internal static IEnumerable<Component> LiveComponents() => Live().SelectMany(go => go.components);
 
         public void SetActive(bool value) => active = value;
 
