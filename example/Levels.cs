@@ -102,6 +102,7 @@ namespace Example
             RaceManager race = Make("Race").AddComponent<RaceManager>();
             race.spawnPoint = Make("Spawn").transform;
             race.racersLenght = 2;
+            race.isLikeADrunk = true;
             race.winners = new VehicleParent[3];
             race.finish = Trigger("Finish", 200).AddComponent<Finish>();
             race.cp = Trigger("CheckPoint", 100).AddComponent<CheckPoint>();
@@ -164,7 +165,6 @@ namespace Example
         public static VehicleParent Car(string name, bool ai, Vector3 position)
         {
             GameObject root = Make(name);
-            root.transform.position = position;
             root.AddComponent<Rigidbody>();
             Make("Body", root.transform, "Car").AddComponent<Collider>().size = new Vector3(2, 1.5f, 4);
             VehicleParent car = root.AddComponent<VehicleParent>();
@@ -179,11 +179,13 @@ namespace Example
                 CarWheelColScript setting = suspension.AddComponent<CarWheelColScript>();
                 setting.steered = corner[0] == 'F';
                 setting.ebrake = corner[0] == 'R';
-                Make("Wheel holder", suspension.transform);
+                Make("Wheel holder", suspension.transform).transform.localPosition = Vector3.zero;
                 GameObject capsule = Make("Capsule", suspension.transform);
+                capsule.transform.localPosition = Vector3.zero;
                 capsule.AddComponent<CapsuleCollider>();
                 capsule.AddComponent<WheelEnhance>();
             }
+            root.transform.position = position;
             return car;
         }
 

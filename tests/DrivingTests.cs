@@ -68,10 +68,14 @@ public class DrivingTests : World
         Race(TypeSwitch.raceType.Drift);
         Transform car = Player.transform;
         Assert.NotNull(car.FindChild("Car_01 body(Clone)"));
-        Transform suspension = car.FindChild("suspensionFR");
-        Assert.Equal(0, Vector3.Distance(new Vector3(0.9f, -0.35f, 1.4f), suspension.position), 4);
-        Transform holder = suspension.GetChild(0);
-        Assert.Equal(0, Vector3.Distance(holder.position, holder.FindChild("Wheel_FR").position), 4);
+        foreach (string corner in new[] { "FL", "FR", "RL", "RR" })
+        {
+            Transform suspension = car.FindChild("suspension" + corner);
+            var bodysWheel = new Vector3(corner[1] == 'L' ? -0.9f : 0.9f, -0.35f, corner[0] == 'F' ? 1.4f : -1.4f);
+            Assert.Equal(0, Vector3.Distance(bodysWheel, suspension.position), 4);
+            Assert.Equal(0, Vector3.Distance(bodysWheel, suspension.GetChild(0).FindChild("Wheel_" + corner).position), 4);
+            Assert.Equal(0, Vector3.Distance(bodysWheel, suspension.FindChild("Capsule").position), 4);
+        }
     }
 
     [Fact]
@@ -116,6 +120,7 @@ public class DrivingTests : World
         Host.Frame();
         VehicleParent car = Player;
         Assert.Equal((false, 40f, 4, -1f), (car.autoShift, car.maxDrive, car.maxGears, GasScript.steerAxisStatic));
+        Assert.Empty(Host.Log);
         Touch(On(Gas.shiftUp, TouchPhase.Began));
         Host.Frame(3);
         Assert.Equal(2, car.gear);

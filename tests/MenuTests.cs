@@ -90,7 +90,9 @@ public class MenuTests : World
         Assert.False(settings);
         Host.Frame();
         SetSettings reloaded = Find<SetSettings>();
-        Assert.Equal(("Direksiyon", true), (reloaded.control.value, reloaded.smartCar.value));
+        Assert.Equal(("Direksiyon", true, 0.7f), (reloaded.control.value, reloaded.smartCar.value, reloaded.volume.value));
+        reloaded.SaveSetting();
+        Assert.Equal(0.7f, PlayerPrefs.GetFloat("Volume"));
     }
 
     [Fact]

@@ -25,6 +25,7 @@ public class RaceTests : World
         Host.Frame(5);
         Assert.Same(Player, race.winners[0]);
         Assert.Equal((true, false, 25000f), (race.winPanels[0].gameObject.activeSelf, race.buttons.activeSelf, PlayerPrefs.GetFloat("MaxScore1")));
+        Assert.Empty(Host.Log);
     }
 
     [Fact]
@@ -113,13 +114,17 @@ public class RaceTests : World
     public void Police_chase_the_players_car_and_back_off_an_obstacle()
     {
         Levels.Make("Path", null, "Waypoint");
-        Levels.Car("Player", false, new Vector3(10, 0, 20));
+        VehicleParent player = Levels.Car("Player", false, new Vector3(10, 0, 20));
         VehicleParent car = Levels.Car("Police", true, Vector3.zero);
         AICarScript police = car.gameObject.AddComponent<AICarScript>();
         police.isPolice = true;
         Host.Frame(5);
         Assert.True(car.steerInput > 0);
         Assert.Equal(1f, police.accelInput);
+        player.transform.position = new Vector3(0, 0, 4);
+        Host.Frame(2);
+        Assert.Equal((1f, 1f), (police.gearInput, police.accelInput));
+        player.transform.position = new Vector3(10, 0, 20);
         GameObject wall = Levels.Make("Wall");
         wall.transform.position = new Vector3(0, 0, 3);
         wall.AddComponent<Collider>().size = new Vector3(4, 2, 1);
@@ -145,20 +150,22 @@ public class RaceTests : World
         Assert.Equal(Vector3.zero, car.transform.position);
         Host.Frame(4);
         Assert.Equal(path.transform.position, car.transform.position);
+        Host.Frame();
+        Assert.Empty(Host.Log);
     }
 
     [Fact]
-    public void A_random_car_gets_its_path_and_picks_its_throttle_early_after_a_head_on_contact_not_a_side_one()
+    public void Drift_modes_rival_drives_at_random_on_its_path_and_picks_its_throttle_early_after_a_head_on_contact_not_a_side_one()
     {
-        Levels.Make("Path", null, "Waypoint");
-        VehicleParent car = Levels.Car("Random", true, Vector3.zero);
+        PlayerPrefs.SetString("smartCar", "True");
+        AICarScript driver = Race(TypeSwitch.raceType.Drift).racersAI.Single();
+        VehicleParent car = driver.GetComponent<VehicleParent>();
         car.rigidbody.velocity = new Vector3(0, 0, 0.3f);
-        AICarScript driver = car.gameObject.AddComponent<AICarScript>();
-        driver.isRandom = true;
         driver.throttleForwardRandom = 1;
         driver.throttleIntervalMargin = 0;
         Host.Frame(2);
-        Assert.Equal((1, 1f), (driver.path.length, driver.gearInput));
+        Assert.Equal((true, false, 5, 1f), (driver.isRandom, driver.isRacer, driver.path.length, driver.gearInput));
+        Assert.True(driver.accelInput > 0);
         driver.throttleForwardRandom = 0;
         car.gameObject.SendMessage("OnCollisionEnter", new Collision { contacts = new[] { new ContactPoint { normal = Vector3.right } } });
         Host.Frame();

@@ -34,11 +34,13 @@ public class SetSettings : MonoBehaviour
 	public void LoadSetting()
 	{
 		__control = PlayerPrefs.GetString ("control");
+		_volume = PlayerPrefs.GetFloat ("Volume");
 		// TryParse leaves the flag false when the key is missing or the text is not a boolean.
 		bool.TryParse(PlayerPrefs.GetString ("smartCar"), out _smartCar);
 		bool.TryParse(PlayerPrefs.GetString ("DAMAGE"), out _DAMAGE);
 		smartCar.value = _smartCar;
 		DAMAGE.value = _DAMAGE;
+		volume.value = _volume;
 		control.value = __control;
 		// A pending quality pick made through SwitchValue is not overwritten by the saved value.
 		// An empty saved value falls back to the current level's name.

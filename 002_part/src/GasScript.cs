@@ -703,7 +703,11 @@ public class GasScript : MonoBehaviour
             // ReSharper disable once Unity.PerformanceCriticalCodeInvocation
             steerAxisStatic = (Input.acceleration.x - ilkPozisyon.x) <= 0 ? -1 : 1;
             // Gears come from the shift buttons in drag mode, so automatic shifting is switched
-            // off on every physics step.
+            // off on every physics step. The step waits until LateUpdate has taken the car.
+            if (!car)
+            {
+                return;
+            }
             if (car.autoShift)
             {
                 car.autoShift = false;

@@ -228,10 +228,10 @@ public class RaceManager : MonoBehaviour
 				winners[2] = temp;
 			}
 			// The score is shown only for a place held by a non-AI car, and only after the
-			// checkpoint was passed.
+			// checkpoint was passed. Empty places are skipped.
 			for (int i = 0; i < winners.Length; i++)
 			{
-				if (!winners[i].ai)
+				if (winners[i] && !winners[i].ai)
 				{
 					if (cpTrigged)
 					{

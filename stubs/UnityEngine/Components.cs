@@ -86,7 +86,8 @@ namespace UnityEngine
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 
         /// <summary>The nearest active collider whose bounds the ray enters within the distance;
-        /// colliders the ray starts inside are not hit.</summary>
+        /// colliders the ray starts inside are not hit. The hit names the collider's rigidbody's
+        /// transform where it has one.</summary>
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance)
         {
             hit = default;
@@ -101,7 +102,7 @@ namespace UnityEngine
                     && Slab(origin.z, d.z, b.min.z, b.max.z, ref near, ref far))
                 {
                     best = near;
-                    hit = new RaycastHit { transform = c.transform, distance = near };
+                    hit = new RaycastHit { transform = c.attachedRigidbody ? c.attachedRigidbody.transform : c.transform, distance = near };
                 }
             }
             return hit.transform != null;
