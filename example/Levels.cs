@@ -35,10 +35,12 @@ namespace Example
             Host.Register(2, Race);
         }
 
+        /// <summary>A new object standing at its parent, as one made under it in a scene does.</summary>
         public static GameObject Make(string name, Transform parent = null, string tag = "Untagged")
         {
             var go = new GameObject(name) { tag = tag };
             go.transform.parent = parent;
+            go.transform.localPosition = Vector3.zero;
             return go;
         }
 
@@ -146,7 +148,7 @@ namespace Example
                 Make("Waypoint " + i, path.transform).transform.position = new Vector3(i % 2 == 0 ? 3 : -3, 0, 50 * i);
         }
 
-        static Vector3 Corner(string corner, float x, float y, float z) =>
+        public static Vector3 Corner(string corner, float x, float y, float z) =>
             new Vector3(corner[1] == 'L' ? -x : x, y, corner[0] == 'F' ? z : -z);
 
         static GameObject Trigger(string name, float z)
@@ -165,6 +167,7 @@ namespace Example
         public static VehicleParent Car(string name, bool ai, Vector3 position)
         {
             GameObject root = Make(name);
+            root.transform.position = position;
             root.AddComponent<Rigidbody>();
             Make("Body", root.transform, "Car").AddComponent<Collider>().size = new Vector3(2, 1.5f, 4);
             VehicleParent car = root.AddComponent<VehicleParent>();
@@ -179,13 +182,11 @@ namespace Example
                 CarWheelColScript setting = suspension.AddComponent<CarWheelColScript>();
                 setting.steered = corner[0] == 'F';
                 setting.ebrake = corner[0] == 'R';
-                Make("Wheel holder", suspension.transform).transform.localPosition = Vector3.zero;
+                Make("Wheel holder", suspension.transform);
                 GameObject capsule = Make("Capsule", suspension.transform);
-                capsule.transform.localPosition = Vector3.zero;
                 capsule.AddComponent<CapsuleCollider>();
                 capsule.AddComponent<WheelEnhance>();
             }
-            root.transform.position = position;
             return car;
         }
 

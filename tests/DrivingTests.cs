@@ -66,12 +66,12 @@ public class DrivingTests : World
     public void The_stored_car_choice_is_built_on_the_vehicle_with_each_wheel_on_its_holder()
     {
         Race(TypeSwitch.raceType.Drift);
-        Transform car = Player.transform;
-        Assert.NotNull(car.FindChild("Car_01 body(Clone)"));
+        VehicleParent car = Player;
+        Assert.NotNull(car.transform.FindChild("Car_01 body(Clone)"));
         foreach (string corner in new[] { "FL", "FR", "RL", "RR" })
         {
-            Transform suspension = car.FindChild("suspension" + corner);
-            var bodysWheel = new Vector3(corner[1] == 'L' ? -0.9f : 0.9f, -0.35f, corner[0] == 'F' ? 1.4f : -1.4f);
+            Transform suspension = Wheel(car, corner).transform;
+            Vector3 bodysWheel = Corner(corner, 0.9f, -0.35f, 1.4f);
             Assert.Equal(0, Vector3.Distance(bodysWheel, suspension.position), 4);
             Assert.Equal(0, Vector3.Distance(bodysWheel, suspension.GetChild(0).FindChild("Wheel_" + corner).position), 4);
             Assert.Equal(0, Vector3.Distance(bodysWheel, suspension.FindChild("Capsule").position), 4);

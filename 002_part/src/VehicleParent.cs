@@ -169,7 +169,6 @@ public class VehicleParent : MonoBehaviour
 			if (!airborne)
 			{
 				takeOff = transform.position;
-				airDistance = 0f;
 				airHeight = 0f;
 			}
 			Vector3 flown = transform.position - takeOff;
