@@ -95,6 +95,7 @@ public class RaceTests : World
         Host.Frame(2);
         RaceManager race = Find<RaceManager>();
         Assert.Equal((true, 1, RigidbodyConstraints.None), (Gas.buttonsControl, race.racers.Length, Player.rigidbody.constraints));
+        Assert.Empty(Host.Log);
     }
 
     [Fact]

@@ -72,13 +72,15 @@ public class RaceManager : MonoBehaviour
 		racersLenghtDynamic = racersLenght;
 		RaceManager manager = this;
 		// Drag races count as races, so either flag turns on the countdown lights and racer AI.
-		bool isRacing = bool.Parse(PlayerPrefs.GetString("isRace"));
+		// TryParse leaves a flag false when its key is missing, as on a first run.
+		bool isRacing;
+		bool.TryParse(PlayerPrefs.GetString("isRace"), out isRacing);
 		if (!isRacing)
 		{
-			isRacing = bool.Parse(PlayerPrefs.GetString("isDrag"));
+			bool.TryParse(PlayerPrefs.GetString("isDrag"), out isRacing);
 		}
 		manager.isRacing = isRacing;
-		isPursuit = bool.Parse(PlayerPrefs.GetString("isPursuit"));
+		bool.TryParse(PlayerPrefs.GetString("isPursuit"), out isPursuit);
 		if (isRacing)
 				isLikeADrunk = false;
 		// A missing or unparsable smartCar key ends up in the catch. Races still force AI on.
