@@ -22,9 +22,9 @@ public class DrivingTests : World
         Touch(On(Gas.gasPedal, TouchPhase.Stationary), On(Gas.handBrakeLeft, TouchPhase.Began, 1));
         Host.Frame();
         VehicleParent car = Player;
-        Assert.Equal((1f, 1f, 1f, 1), (car.accelInput, car.steerInput, car.ebrakeInput, car.gear));
+        Assert.Equal((1f, 0.5f, 1f, 1), (car.accelInput, car.steerInput, car.ebrakeInput, car.gear));
         WheelCollider front = Wheel(car, "FL"), rear = Wheel(car, "RL");
-        Assert.Equal((30f, 80f, 0f), (front.steerAngle, front.motorTorque, front.brakeTorque));
+        Assert.Equal((15f, 80f, 0f), (front.steerAngle, front.motorTorque, front.brakeTorque));
         Assert.Equal((0f, 80f, 100f), (rear.steerAngle, rear.motorTorque, rear.brakeTorque));
     }
 
@@ -99,29 +99,31 @@ public class DrivingTests : World
     {
         Race(TypeSwitch.raceType.Drift);
         GasScript gas = Gas;
-        Touch(On(gas.left, TouchPhase.Stationary), On(gas.gasPedal, TouchPhase.Stationary, 1), On(gas.handBrakeTexture, TouchPhase.Began, 2),
-            On(gas.boostButton, TouchPhase.Began, 3), On(gas.mirror, TouchPhase.Began, 4), On(gas.restart, TouchPhase.Began, 5), On(gas.reSpawn, TouchPhase.Began, 6));
+        Touch(On(gas.reSpawn, TouchPhase.Began, 6), On(gas.left, TouchPhase.Stationary), On(gas.gasPedal, TouchPhase.Stationary, 1), On(gas.handBrakeTexture, TouchPhase.Began, 2),
+            On(gas.boostButton, TouchPhase.Began, 3), On(gas.mirror, TouchPhase.Began, 4), On(gas.restart, TouchPhase.Began, 5));
         Assert.Equal((-1f, 1f, true, true, true, 1f), (GasScript.steerAxisStatic, GasScript.accelAxisStatic, GasScript.ebrakeButtonStatic, GasScript.boostButtonStatic, GasScript.lookBackButtonStatic, GasScript.respawnButtonStatic));
         Assert.Same(gas.handBrake2, gas.handBrakeTexture.texture);
         Assert.True(gas.horn.isPlaying);
-        Touch(On(gas.left, TouchPhase.Ended), On(gas.gasPedal, TouchPhase.Ended, 1), On(gas.handBrakeTexture, TouchPhase.Ended, 2),
-            On(gas.boostButton, TouchPhase.Ended, 3), On(gas.mirror, TouchPhase.Ended, 4), On(gas.cameraTexture, TouchPhase.Began, 5));
+        Touch(On(gas.cameraTexture, TouchPhase.Began, 5), On(gas.left, TouchPhase.Ended), On(gas.gasPedal, TouchPhase.Ended, 1), On(gas.handBrakeTexture, TouchPhase.Ended, 2),
+            On(gas.boostButton, TouchPhase.Ended, 3), On(gas.mirror, TouchPhase.Ended, 4));
         Assert.Equal((0f, 0f, false, false, false, 0f, 1f), (GasScript.steerAxisStatic, GasScript.accelAxisStatic, GasScript.ebrakeButtonStatic, GasScript.boostButtonStatic, GasScript.lookBackButtonStatic, GasScript.respawnButtonStatic, GasScript.changeCamPosButtonStatic));
         Touch(On(gas.frenPedal, TouchPhase.Stationary));
         Assert.Equal((-1f, 0f), (GasScript.accelAxisStatic, GasScript.changeCamPosButtonStatic));
+        Touch(On(gas.gasPedal, TouchPhase.Moved));
+        Assert.Equal(1f, GasScript.accelAxisStatic);
     }
 
     [Fact]
     public void A_drag_race_caps_the_car_steers_by_tilt_from_the_start_pose_and_shifts_one_gear_a_press()
     {
-        Host.Tilt(new Vector3(0.3f, 0, 0));
+        Host.Tilt(new Vector3(0.5f, 0, 0));
         Race(TypeSwitch.raceType.Drag);
-        Host.Tilt(new Vector3(0.2f, 0, 0));
+        Host.Tilt(new Vector3(0.25f, 0, 0));
         Host.Frame();
         VehicleParent car = Player;
-        Assert.Equal((false, 40f, 4, -1f), (car.autoShift, car.maxDrive, car.maxGears, GasScript.steerAxisStatic));
+        Assert.Equal((false, 40f, 4, -0.25f), (car.autoShift, car.maxDrive, car.maxGears, GasScript.steerAxisStatic));
         Assert.Empty(Host.Log);
-        Touch(On(Gas.shiftUp, TouchPhase.Began));
+        Touch(On(Gas.shiftUp, TouchPhase.Began), On(Gas.gasPedal, TouchPhase.Stationary, 1));
         Host.Frame(3);
         Assert.Equal(2, car.gear);
         for (int press = 0; press < 4; press++)

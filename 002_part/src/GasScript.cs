@@ -210,7 +210,7 @@ public class GasScript : MonoBehaviour
     {
         if (!horn.isPlaying)
         {
-            horn.PlayOneShot(hornClip, hornClip.length);
+            horn.PlayOneShot(hornClip);
         }
     }
 
@@ -695,13 +695,13 @@ public class GasScript : MonoBehaviour
             else if (isAcceleration)
             {
                 // ReSharper disable once Unity.PerformanceCriticalCodeInvocation
-                steerAxisStatic = Input.acceleration.x <= 0 ? -1 : 1;
+                steerAxisStatic = Mathf.Clamp(Input.acceleration.x, -1, 1);
             }
         }
         else
         {
             // ReSharper disable once Unity.PerformanceCriticalCodeInvocation
-            steerAxisStatic = (Input.acceleration.x - ilkPozisyon.x) <= 0 ? -1 : 1;
+            steerAxisStatic = Mathf.Clamp(Input.acceleration.x - ilkPozisyon.x, -1, 1);
             // Gears come from the shift buttons in drag mode, so automatic shifting is switched
             // off on every physics step. The step waits until LateUpdate has taken the car.
             if (!car)
@@ -733,8 +733,9 @@ public class GasScript : MonoBehaviour
         int length = array.Length;
 
         // One-shot buttons (horn, respawn, camera) are set to 1 only on the touch's Began phase
-        // and reset to 0 on any other touch. Each is therefore true for at most one frame, and a
-        // later touch in the same array can clear it.
+        // and are 0 on every other frame, so each is true for at most one frame.
+        respawnButtonStatic = 0;
+        changeCamPosButtonStatic = 0;
         for (int i = 0; i < length; i++)
         {
             touch = array[i];
@@ -746,10 +747,6 @@ public class GasScript : MonoBehaviour
             if (reSpawn.HitTest(touch.position) && touch.phase == TouchPhase.Began)
             {
                 respawnButtonStatic = 1;
-            }
-            else
-            {
-                respawnButtonStatic = 0;
             }
 
             if (boostButton.HitTest(touch.position) && touch.phase != TouchPhase.Ended)
@@ -765,10 +762,6 @@ public class GasScript : MonoBehaviour
             {
                 changeCamPosButtonStatic = 1;
             }
-            else
-            {
-                changeCamPosButtonStatic = 0;
-            }
 
             if (mirror.HitTest(touch.position) && touch.phase == TouchPhase.Began)
             {
@@ -779,19 +772,19 @@ public class GasScript : MonoBehaviour
                 lookBackButtonStatic = false;
             }
 
-            // Throttle is set only while a finger rests Stationary on a pedal. Began does not set
-            // it, and Moved clears it. If both pedals are hit, gas takes precedence over brake.
-            if (gasPedal.HitTest(touch.position) && touch.phase == TouchPhase.Stationary)
+            // Throttle is set while a finger rests or moves on a pedal. Began does not set it, and
+            // Ended clears it. If both pedals are hit, gas takes precedence over brake.
+            if (gasPedal.HitTest(touch.position) && (touch.phase == TouchPhase.Stationary || touch.phase == TouchPhase.Moved))
             {
                 gasAxisStatic = accelAxisStatic = 1f;
             }
-            else if (frenPedal.HitTest(touch.position) && touch.phase == TouchPhase.Stationary)
+            else if (frenPedal.HitTest(touch.position) && (touch.phase == TouchPhase.Stationary || touch.phase == TouchPhase.Moved))
             {
                 gasAxisStatic = accelAxisStatic = -1f;
             }
             else if (frenPedal.HitTest(touch.position) || gasPedal.HitTest(touch.position))
             {
-                if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Moved)
+                if (touch.phase == TouchPhase.Ended)
                 {
                     gasAxisStatic = accelAxisStatic = 0;
                 }
@@ -802,6 +795,10 @@ public class GasScript : MonoBehaviour
         {
             int length2 = array.Length;
 
+            // A shift button is 1 only on a frame where a touch begins on it, whatever the other
+            // touches do.
+            upShiftButtonStatic = 0;
+            downShiftButtonStatic = 0;
             for (int i = 0; i < length2; i++)
             {
                 touch = array[i];
@@ -809,18 +806,10 @@ public class GasScript : MonoBehaviour
                 {
                     upShiftButtonStatic = 1;
                 }
-                else
-                {
-                    upShiftButtonStatic = 0;
-                }
 
                 if (shiftDown.HitTest(touch.position) && touch.phase == TouchPhase.Began)
                 {
                     downShiftButtonStatic = 1;
-                }
-                else
-                {
-                    downShiftButtonStatic = 0;
                 }
             }
         }
@@ -1182,9 +1171,8 @@ public class GasScript : MonoBehaviour
     public virtual IEnumerator ShowBest()
     {
         bestScore.alpha = 1;
-        // The text shows the maxDrift field, which was read from PlayerPrefs at the start of that
-        // frame.
-        bestScore.text = "Your Best: +" + maxDrift.ToString("n0");
+        // The text shows the drift score that was just stored as the new best.
+        bestScore.text = "Your Best: +" + driftScore.ToString("n0");
         yield return new WaitForSeconds(5);
         bestScore.alpha = 0;
     }

@@ -25,7 +25,7 @@ public class HornScript : MonoBehaviour
 		// Ignores taps while the horn is still playing, so clips don't stack.
 		if (!horn.isPlaying)
 		{
-			horn.PlayOneShot(hornClip, hornClip.length);
+			horn.PlayOneShot(hornClip);
 		}
 	}
 

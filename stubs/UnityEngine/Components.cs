@@ -134,6 +134,7 @@ namespace UnityEngine
         public bool isPlaying => Time.time < playingUntil;
         public void Play() => playingUntil = Time.time + clip.length;
         public void PlayOneShot(AudioClip clip, float volumeScale) => playingUntil = System.Math.Max(playingUntil, Time.time + clip.length);
+        public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1);
     }
 
     public class Light : Behaviour
