@@ -274,315 +274,256 @@ public class GasScript : MonoBehaviour
         // width only. Screen.width is an int, so "/ 10" and "/ 5" are integer divisions. Only the
         // 7.5f, 3.75f and 2.5f divisors give fractions. Example at 1280 px: 1280 / 10 = 128, and
         // 1280 / 7.5f / 2 = 85.33.
-        var size = Screen.width / 10;
         // pixelInset is a Rect struct. It must be copied, changed and assigned back, because
         // editing the copy alone changes nothing on screen.
-        Rect gasPedetInset = gasPedal.guiTexture.pixelInset;
-        gasPedetInset.width = size;
-        gasPedal.guiTexture.pixelInset = gasPedetInset;
+        Rect gasPedalInset = gasPedal.guiTexture.pixelInset;
+        gasPedalInset.width = Screen.width / 10;
+        gasPedal.guiTexture.pixelInset = gasPedalInset;
 
         // A negative offset of half the width centres the texture on its transform position. At
         // 1280 px, 1280 / 5 / 2 = 128, so x = -128. The gas pedal itself is only 128 wide, so it
         // sits off-centre to the right.
-        var x = -(Screen.width / 5 / 2);
+        gasPedalInset = gasPedal.guiTexture.pixelInset;
+        gasPedalInset.x = -(Screen.width / 5 / 2);
+        gasPedal.guiTexture.pixelInset = gasPedalInset;
 
-        Rect gasPedetInset1 = gasPedal.guiTexture.pixelInset;
-        gasPedetInset1.x = x;
-        gasPedal.guiTexture.pixelInset = gasPedetInset1;
-
-        var height = Screen.width / 5;
-        Rect gasPedetInset2 = gasPedal.guiTexture.pixelInset;
-        gasPedetInset2.height = height;
-        gasPedal.guiTexture.pixelInset = gasPedetInset2;
+        gasPedalInset = gasPedal.guiTexture.pixelInset;
+        gasPedalInset.height = Screen.width / 5;
+        gasPedal.guiTexture.pixelInset = gasPedalInset;
 
         // This centres the pedal vertically on 1280 / 7.5f = 170.67 px, not on its 256 px height.
-        var y = -(Screen.width / 7.5f / 2);
-        Rect gasPedetInset3 = gasPedal.guiTexture.pixelInset;
-        gasPedetInset3.y = y;
-        gasPedal.guiTexture.pixelInset = gasPedetInset3;
+        gasPedalInset = gasPedal.guiTexture.pixelInset;
+        gasPedalInset.y = -(Screen.width / 7.5f / 2);
+        gasPedal.guiTexture.pixelInset = gasPedalInset;
 
 
-        var size3 = Screen.width / 5;
-        Rect gasPedetInset7 = frenPedal.guiTexture.pixelInset;
-        gasPedetInset7.width = size3;
-        frenPedal.guiTexture.pixelInset = gasPedetInset7;
+        Rect frenPedalInset = frenPedal.guiTexture.pixelInset;
+        frenPedalInset.width = Screen.width / 5;
+        frenPedal.guiTexture.pixelInset = frenPedalInset;
 
-        var x3 = -(Screen.width / 5 / 2);
+        frenPedalInset = frenPedal.guiTexture.pixelInset;
+        frenPedalInset.x = -(Screen.width / 5 / 2);
+        frenPedal.guiTexture.pixelInset = frenPedalInset;
 
-        Rect gasPedetInset8 = frenPedal.guiTexture.pixelInset;
-        gasPedetInset8.x = x3;
-        frenPedal.guiTexture.pixelInset = gasPedetInset8;
+        frenPedalInset = frenPedal.guiTexture.pixelInset;
+        frenPedalInset.height = Screen.width / 7.5f;
+        frenPedal.guiTexture.pixelInset = frenPedalInset;
 
-        var height4 = Screen.width / 7.5f;
-        Rect gasPedetInset9 = frenPedal.guiTexture.pixelInset;
-        gasPedetInset9.height = height4;
-        frenPedal.guiTexture.pixelInset = gasPedetInset9;
-
-        var y5 = -(Screen.width / 7.5f / 2);
-        Rect gasPedetInset10 = frenPedal.guiTexture.pixelInset;
-        gasPedetInset10.y = y5;
-        frenPedal.guiTexture.pixelInset = gasPedetInset10;
+        frenPedalInset = frenPedal.guiTexture.pixelInset;
+        frenPedalInset.y = -(Screen.width / 7.5f / 2);
+        frenPedal.guiTexture.pixelInset = frenPedalInset;
 
 
 
-        var size31 = Screen.width / 5;
-        Rect gasPedetInset71 = handBrakeTexture.guiTexture.pixelInset;
-        gasPedetInset71.width = size31;
-        handBrakeTexture.guiTexture.pixelInset = gasPedetInset71;
+        Rect handBrakeTextureInset = handBrakeTexture.guiTexture.pixelInset;
+        handBrakeTextureInset.width = Screen.width / 5;
+        handBrakeTexture.guiTexture.pixelInset = handBrakeTextureInset;
 
-        var x31 = -(Screen.width / 5 / 2);
+        handBrakeTextureInset = handBrakeTexture.guiTexture.pixelInset;
+        handBrakeTextureInset.x = -(Screen.width / 5 / 2);
+        handBrakeTexture.guiTexture.pixelInset = handBrakeTextureInset;
 
-        Rect gasPedetInset81 = handBrakeTexture.guiTexture.pixelInset;
-        gasPedetInset81.x = x31;
-        handBrakeTexture.guiTexture.pixelInset = gasPedetInset81;
+        handBrakeTextureInset = handBrakeTexture.guiTexture.pixelInset;
+        handBrakeTextureInset.height = Screen.width / 5;
+        handBrakeTexture.guiTexture.pixelInset = handBrakeTextureInset;
 
-        var height41 = Screen.width / 5;
-        Rect gasPedetInset91 = handBrakeTexture.guiTexture.pixelInset;
-        gasPedetInset91.height = height41;
-        handBrakeTexture.guiTexture.pixelInset = gasPedetInset91;
-
-        var y51 = -(Screen.width / 5 / 2);
-        Rect gasPedetInset101 = handBrakeTexture.guiTexture.pixelInset;
-        gasPedetInset101.y = y51;
-        handBrakeTexture.guiTexture.pixelInset = gasPedetInset101;
+        handBrakeTextureInset = handBrakeTexture.guiTexture.pixelInset;
+        handBrakeTextureInset.y = -(Screen.width / 5 / 2);
+        handBrakeTexture.guiTexture.pixelInset = handBrakeTextureInset;
 
 
         // Boost is 1280 / 3.75f / 2 = 170.67 px wide at 1280 px. It is centred with x = -85.33,
         // which is half of width / 7.5f, and that equals half of its own width.
-        var size4 = Screen.width / 3.75f / 2;
-        Rect gasPedetInset11 = boostButton.guiTexture.pixelInset;
-        gasPedetInset11.width = size4;
-        boostButton.guiTexture.pixelInset = gasPedetInset11;
+        Rect boostButtonInset = boostButton.guiTexture.pixelInset;
+        boostButtonInset.width = Screen.width / 3.75f / 2;
+        boostButton.guiTexture.pixelInset = boostButtonInset;
 
-        var x4 = -(Screen.width / 7.5f / 2);
-        Rect gasPedetInset12 = boostButton.guiTexture.pixelInset;
-        gasPedetInset12.x = x4;
-        boostButton.guiTexture.pixelInset = gasPedetInset12;
+        boostButtonInset = boostButton.guiTexture.pixelInset;
+        boostButtonInset.x = -(Screen.width / 7.5f / 2);
+        boostButton.guiTexture.pixelInset = boostButtonInset;
 
 
-        var height5 = Screen.width / 7.5f / 2;
-        Rect gasPedetInset13 = boostButton.guiTexture.pixelInset;
-        gasPedetInset13.height = height5;
-        boostButton.guiTexture.pixelInset = gasPedetInset13;
+        boostButtonInset = boostButton.guiTexture.pixelInset;
+        boostButtonInset.height = Screen.width / 7.5f / 2;
+        boostButton.guiTexture.pixelInset = boostButtonInset;
 
-        var y7 = -(Screen.width / 7.5f / 4);
-        Rect gasPedetInset14 = boostButton.guiTexture.pixelInset;
-        gasPedetInset14.y = y7;
-        boostButton.guiTexture.pixelInset = gasPedetInset14;
+        boostButtonInset = boostButton.guiTexture.pixelInset;
+        boostButtonInset.y = -(Screen.width / 7.5f / 4);
+        boostButton.guiTexture.pixelInset = boostButtonInset;
 
 
 
-        var size6 = Screen.width / 10;
-        Rect gasPedetInset20 = cameraTexture.guiTexture.pixelInset;
-        gasPedetInset20.width = size6;
-        cameraTexture.guiTexture.pixelInset = gasPedetInset20;
+        Rect cameraTextureInset = cameraTexture.guiTexture.pixelInset;
+        cameraTextureInset.width = Screen.width / 10;
+        cameraTexture.guiTexture.pixelInset = cameraTextureInset;
 
-        var x6 = -(Screen.width / 10 / 2);
-        Rect gasPedetInset21 = cameraTexture.guiTexture.pixelInset;
-        gasPedetInset21.x = x6;
-        cameraTexture.guiTexture.pixelInset = gasPedetInset21;
+        cameraTextureInset = cameraTexture.guiTexture.pixelInset;
+        cameraTextureInset.x = -(Screen.width / 10 / 2);
+        cameraTexture.guiTexture.pixelInset = cameraTextureInset;
 
-        var size7 = Screen.width / 10;
-        Rect gasPedetInset22 = cameraTexture.guiTexture.pixelInset;
-        gasPedetInset22.height = size7;
-        cameraTexture.guiTexture.pixelInset = gasPedetInset22;
+        cameraTextureInset = cameraTexture.guiTexture.pixelInset;
+        cameraTextureInset.height = Screen.width / 10;
+        cameraTexture.guiTexture.pixelInset = cameraTextureInset;
 
-        var y8 = -(Screen.width / 10 / 2);
-        Rect gasPedetInset23 = cameraTexture.guiTexture.pixelInset;
-        gasPedetInset23.y = y8;
-        cameraTexture.guiTexture.pixelInset = gasPedetInset23;
+        cameraTextureInset = cameraTexture.guiTexture.pixelInset;
+        cameraTextureInset.y = -(Screen.width / 10 / 2);
+        cameraTexture.guiTexture.pixelInset = cameraTextureInset;
 
 
 
-        var size8 = Screen.width / 10;
-        Rect gasPedetInset24 = settings.guiTexture.pixelInset;
-        gasPedetInset24.width = size8;
-        settings.guiTexture.pixelInset = gasPedetInset24;
+        Rect settingsInset = settings.guiTexture.pixelInset;
+        settingsInset.width = Screen.width / 10;
+        settings.guiTexture.pixelInset = settingsInset;
 
-        var x7 = -(Screen.width / 10 / 2);
-        Rect gasPedetInset25 = settings.guiTexture.pixelInset;
-        gasPedetInset25.x = x7;
-        settings.guiTexture.pixelInset = gasPedetInset25;
+        settingsInset = settings.guiTexture.pixelInset;
+        settingsInset.x = -(Screen.width / 10 / 2);
+        settings.guiTexture.pixelInset = settingsInset;
 
-        var size9 = Screen.width / 10;
-        Rect gasPedetInset26 = settings.guiTexture.pixelInset;
-        gasPedetInset26.height = size9;
-        settings.guiTexture.pixelInset = gasPedetInset26;
+        settingsInset = settings.guiTexture.pixelInset;
+        settingsInset.height = Screen.width / 10;
+        settings.guiTexture.pixelInset = settingsInset;
 
-        var y9 = -(Screen.width / 10 / 2);
-        Rect gasPedetInset27 = settings.guiTexture.pixelInset;
-        gasPedetInset27.y = y9;
-        settings.guiTexture.pixelInset = gasPedetInset27;
+        settingsInset = settings.guiTexture.pixelInset;
+        settingsInset.y = -(Screen.width / 10 / 2);
+        settings.guiTexture.pixelInset = settingsInset;
 
 
-        var size11 = Screen.width / 10;
-        Rect gasPedetInset28 = home.guiTexture.pixelInset;
-        gasPedetInset28.width = size11;
-        home.guiTexture.pixelInset = gasPedetInset28;
+        Rect homeInset = home.guiTexture.pixelInset;
+        homeInset.width = Screen.width / 10;
+        home.guiTexture.pixelInset = homeInset;
 
-        var x10 = -(Screen.width / 10 / 2);
-        Rect gasPedetInset29 = home.guiTexture.pixelInset;
-        gasPedetInset29.x = x10;
-        home.guiTexture.pixelInset = gasPedetInset29;
+        homeInset = home.guiTexture.pixelInset;
+        homeInset.x = -(Screen.width / 10 / 2);
+        home.guiTexture.pixelInset = homeInset;
 
-        var size12 = Screen.width / 10;
-        Rect gasPedetInset30 = home.guiTexture.pixelInset;
-        gasPedetInset30.height = size12;
-        home.guiTexture.pixelInset = gasPedetInset30;
+        homeInset = home.guiTexture.pixelInset;
+        homeInset.height = Screen.width / 10;
+        home.guiTexture.pixelInset = homeInset;
 
-        var y11 = -(Screen.width / 10 / 2);
-        Rect gasPedetInset31 = home.guiTexture.pixelInset;
-        gasPedetInset31.y = y11;
-        home.guiTexture.pixelInset = gasPedetInset31;
+        homeInset = home.guiTexture.pixelInset;
+        homeInset.y = -(Screen.width / 10 / 2);
+        home.guiTexture.pixelInset = homeInset;
 
-        var size13 = Screen.width / 10;
-        Rect gasPedetInset32 = restart.guiTexture.pixelInset;
-        gasPedetInset32.width = size13;
-        restart.guiTexture.pixelInset = gasPedetInset32;
+        Rect restartInset = restart.guiTexture.pixelInset;
+        restartInset.width = Screen.width / 10;
+        restart.guiTexture.pixelInset = restartInset;
 
-        var x12 = -(Screen.width / 10 / 2);
-        Rect gasPedetInset33 = restart.guiTexture.pixelInset;
-        gasPedetInset33.x = x12;
-        restart.guiTexture.pixelInset = gasPedetInset33;
+        restartInset = restart.guiTexture.pixelInset;
+        restartInset.x = -(Screen.width / 10 / 2);
+        restart.guiTexture.pixelInset = restartInset;
 
-        var size14 = Screen.width / 10;
-        Rect gasPedetInset34 = restart.guiTexture.pixelInset;
-        gasPedetInset34.height = size14;
-        restart.guiTexture.pixelInset = gasPedetInset34;
+        restartInset = restart.guiTexture.pixelInset;
+        restartInset.height = Screen.width / 10;
+        restart.guiTexture.pixelInset = restartInset;
 
-        var y13 = -(Screen.width / 10 / 2);
-        Rect gasPedetInset35 = restart.guiTexture.pixelInset;
-        gasPedetInset35.y = y13;
-        restart.guiTexture.pixelInset = gasPedetInset35;
+        restartInset = restart.guiTexture.pixelInset;
+        restartInset.y = -(Screen.width / 10 / 2);
+        restart.guiTexture.pixelInset = restartInset;
 
 
-        var size15 = Screen.width / 5;
-        Rect gasPedetInset36 = right.guiTexture.pixelInset;
-        gasPedetInset36.width = size15;
-        right.guiTexture.pixelInset = gasPedetInset36;
+        Rect rightInset = right.guiTexture.pixelInset;
+        rightInset.width = Screen.width / 5;
+        right.guiTexture.pixelInset = rightInset;
 
-        var x15 = -(Screen.width / 5 / 2);
-        Rect gasPedetInset37 = right.guiTexture.pixelInset;
-        gasPedetInset37.x = x15;
-        right.guiTexture.pixelInset = gasPedetInset37;
+        rightInset = right.guiTexture.pixelInset;
+        rightInset.x = -(Screen.width / 5 / 2);
+        right.guiTexture.pixelInset = rightInset;
 
-        var size17 = Screen.width / 5;
-        Rect gasPedetInset40 = right.guiTexture.pixelInset;
-        gasPedetInset40.height = size17;
-        right.guiTexture.pixelInset = gasPedetInset40;
+        rightInset = right.guiTexture.pixelInset;
+        rightInset.height = Screen.width / 5;
+        right.guiTexture.pixelInset = rightInset;
 
-        var y18 = -(Screen.width / 5 / 2);
-        Rect gasPedetInset41 = right.guiTexture.pixelInset;
-        gasPedetInset41.y = y18;
-        right.guiTexture.pixelInset = gasPedetInset41;
+        rightInset = right.guiTexture.pixelInset;
+        rightInset.y = -(Screen.width / 5 / 2);
+        right.guiTexture.pixelInset = rightInset;
 
 
-        var size19 = Screen.width / 5;
-        Rect gasPedetInset44 = left.guiTexture.pixelInset;
-        gasPedetInset44.width = size19;
-        left.guiTexture.pixelInset = gasPedetInset44;
+        Rect leftInset = left.guiTexture.pixelInset;
+        leftInset.width = Screen.width / 5;
+        left.guiTexture.pixelInset = leftInset;
 
-        var x21 = -(Screen.width / 5 / 2);
-        Rect gasPedetInset45 = left.guiTexture.pixelInset;
-        gasPedetInset45.x = x21;
-        left.guiTexture.pixelInset = gasPedetInset45;
+        leftInset = left.guiTexture.pixelInset;
+        leftInset.x = -(Screen.width / 5 / 2);
+        left.guiTexture.pixelInset = leftInset;
 
-        var size21 = Screen.width / 5;
-        Rect gasPedetInset47 = left.guiTexture.pixelInset;
-        gasPedetInset47.height = size21;
-        left.guiTexture.pixelInset = gasPedetInset47;
+        leftInset = left.guiTexture.pixelInset;
+        leftInset.height = Screen.width / 5;
+        left.guiTexture.pixelInset = leftInset;
 
-        var y24 = -(Screen.width / 5 / 2);
-        Rect gasPedetInset48 = left.guiTexture.pixelInset;
-        gasPedetInset48.y = y24;
-        left.guiTexture.pixelInset = gasPedetInset48;
+        leftInset = left.guiTexture.pixelInset;
+        leftInset.y = -(Screen.width / 5 / 2);
+        left.guiTexture.pixelInset = leftInset;
 
 
         // The left-hand handbrake is the widest control at 1280 / 2.5f = 512 px. It is half as
         // tall as it is wide and centred on both axes.
-        var size22 = Screen.width / 2.5f;
-        Rect gasPedetInset49 = handBrakeLeft.guiTexture.pixelInset;
-        gasPedetInset49.width = size22;
-        handBrakeLeft.guiTexture.pixelInset = gasPedetInset49;
+        Rect handBrakeLeftInset = handBrakeLeft.guiTexture.pixelInset;
+        handBrakeLeftInset.width = Screen.width / 2.5f;
+        handBrakeLeft.guiTexture.pixelInset = handBrakeLeftInset;
 
-        var x25 = -(Screen.width / 2.5f / 2);
-        Rect gasPedetInset50 = handBrakeLeft.guiTexture.pixelInset;
-        gasPedetInset50.x = x25;
-        handBrakeLeft.guiTexture.pixelInset = gasPedetInset50;
+        handBrakeLeftInset = handBrakeLeft.guiTexture.pixelInset;
+        handBrakeLeftInset.x = -(Screen.width / 2.5f / 2);
+        handBrakeLeft.guiTexture.pixelInset = handBrakeLeftInset;
 
-        var size24 = Screen.width / 2.5f / 2;
-        Rect gasPedetInset52 = handBrakeLeft.guiTexture.pixelInset;
-        gasPedetInset52.height = size24;
-        handBrakeLeft.guiTexture.pixelInset = gasPedetInset52;
+        handBrakeLeftInset = handBrakeLeft.guiTexture.pixelInset;
+        handBrakeLeftInset.height = Screen.width / 2.5f / 2;
+        handBrakeLeft.guiTexture.pixelInset = handBrakeLeftInset;
 
-        var y27 = -(Screen.width / 2.5f / 4);
-        Rect gasPedetInset53 = handBrakeLeft.guiTexture.pixelInset;
-        gasPedetInset53.y = y27;
-        handBrakeLeft.guiTexture.pixelInset = gasPedetInset53;
+        handBrakeLeftInset = handBrakeLeft.guiTexture.pixelInset;
+        handBrakeLeftInset.y = -(Screen.width / 2.5f / 4);
+        handBrakeLeft.guiTexture.pixelInset = handBrakeLeftInset;
 
 
         // f1 is width / 20 wide and width / 10 tall. Its y offset is a full width / 20, which is
         // half its height, so it is centred.
-        var size25 = Screen.width / 10 / 2;
-        Rect gasPedetInset54 = f1.guiTexture.pixelInset;
-        gasPedetInset54.width = size25;
-        f1.guiTexture.pixelInset = gasPedetInset54;
+        Rect f1Inset = f1.guiTexture.pixelInset;
+        f1Inset.width = Screen.width / 10 / 2;
+        f1.guiTexture.pixelInset = f1Inset;
 
-        var x28 = -(Screen.width / 10 / 4);
-        Rect gasPedetInset55 = f1.guiTexture.pixelInset;
-        gasPedetInset55.x = x28;
-        f1.guiTexture.pixelInset = gasPedetInset55;
+        f1Inset = f1.guiTexture.pixelInset;
+        f1Inset.x = -(Screen.width / 10 / 4);
+        f1.guiTexture.pixelInset = f1Inset;
 
-        var size27 = Screen.width / 5 / 2;
-        Rect gasPedetInset57 = f1.guiTexture.pixelInset;
-        gasPedetInset57.height = size27;
-        f1.guiTexture.pixelInset = gasPedetInset57;
+        f1Inset = f1.guiTexture.pixelInset;
+        f1Inset.height = Screen.width / 5 / 2;
+        f1.guiTexture.pixelInset = f1Inset;
 
-        var y30 = -(Screen.width / 10 / 2);
-        Rect gasPedetInset58 = f1.guiTexture.pixelInset;
-        gasPedetInset58.y = y30;
-        f1.guiTexture.pixelInset = gasPedetInset58;
+        f1Inset = f1.guiTexture.pixelInset;
+        f1Inset.y = -(Screen.width / 10 / 2);
+        f1.guiTexture.pixelInset = f1Inset;
 
 
-        var size28 = Screen.width / 7.5f;
-        Rect gasPedetInset59 = shiftUp.guiTexture.pixelInset;
-        gasPedetInset59.width = size28;
-        shiftUp.guiTexture.pixelInset = gasPedetInset59;
+        Rect shiftUpInset = shiftUp.guiTexture.pixelInset;
+        shiftUpInset.width = Screen.width / 7.5f;
+        shiftUp.guiTexture.pixelInset = shiftUpInset;
 
-        var x31_ = -(Screen.width / 7.5f / 2);
-        Rect gasPedetInset60 = shiftUp.guiTexture.pixelInset;
-        gasPedetInset60.x = x31_;
-        shiftUp.guiTexture.pixelInset = gasPedetInset60;
+        shiftUpInset = shiftUp.guiTexture.pixelInset;
+        shiftUpInset.x = -(Screen.width / 7.5f / 2);
+        shiftUp.guiTexture.pixelInset = shiftUpInset;
 
-        var size30 = Screen.width / 3.75f;
-        Rect gasPedetInset62 = shiftUp.guiTexture.pixelInset;
-        gasPedetInset62.height = size30;
-        shiftUp.guiTexture.pixelInset = gasPedetInset62;
+        shiftUpInset = shiftUp.guiTexture.pixelInset;
+        shiftUpInset.height = Screen.width / 3.75f;
+        shiftUp.guiTexture.pixelInset = shiftUpInset;
 
-        var y33 = -(Screen.width / 3.75f / 2);
-        Rect gasPedetInset63 = shiftUp.guiTexture.pixelInset;
-        gasPedetInset63.y = y33;
-        shiftUp.guiTexture.pixelInset = gasPedetInset63;
+        shiftUpInset = shiftUp.guiTexture.pixelInset;
+        shiftUpInset.y = -(Screen.width / 3.75f / 2);
+        shiftUp.guiTexture.pixelInset = shiftUpInset;
 
-        var size31_ = Screen.width / 7.5f;
-        Rect gasPedetInset64 = shiftDown.guiTexture.pixelInset;
-        gasPedetInset64.width = size31_;
-        shiftDown.guiTexture.pixelInset = gasPedetInset64;
+        Rect shiftDownInset = shiftDown.guiTexture.pixelInset;
+        shiftDownInset.width = Screen.width / 7.5f;
+        shiftDown.guiTexture.pixelInset = shiftDownInset;
 
-        var x34 = -(Screen.width / 7.5f / 2);
-        Rect gasPedetInset65 = shiftDown.guiTexture.pixelInset;
-        gasPedetInset65.x = x34;
-        shiftDown.guiTexture.pixelInset = gasPedetInset65;
+        shiftDownInset = shiftDown.guiTexture.pixelInset;
+        shiftDownInset.x = -(Screen.width / 7.5f / 2);
+        shiftDown.guiTexture.pixelInset = shiftDownInset;
 
-        var size33 = Screen.width / 3.75f;
-        Rect gasPedetInset67 = shiftDown.guiTexture.pixelInset;
-        gasPedetInset67.height = size33;
-        shiftDown.guiTexture.pixelInset = gasPedetInset67;
+        shiftDownInset = shiftDown.guiTexture.pixelInset;
+        shiftDownInset.height = Screen.width / 3.75f;
+        shiftDown.guiTexture.pixelInset = shiftDownInset;
 
-        var y36 = -(Screen.width / 3.75f / 2);
-        Rect gasPedetInset68 = shiftDown.guiTexture.pixelInset;
-        gasPedetInset68.y = y36;
-        shiftDown.guiTexture.pixelInset = gasPedetInset68;
+        shiftDownInset = shiftDown.guiTexture.pixelInset;
+        shiftDownInset.y = -(Screen.width / 3.75f / 2);
+        shiftDown.guiTexture.pixelInset = shiftDownInset;
 
         // The level is stored but not read in this class.
         quality = QualitySettings.GetQualityLevel();
