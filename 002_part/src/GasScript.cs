@@ -257,9 +257,9 @@ public class GasScript : MonoBehaviour
             // Exactly one mode is set when the stored value is 0, 1 or 2. PlayerPrefs.GetInt
             // returns 0 for a missing key, so buttons are the default. Any other value leaves all
             // three modes false, and the car then gets no steering input outside drag mode.
-            buttonsControl = PlayerPrefs.GetInt("_control") == 0 ? true : false;
-            isAcceleration = PlayerPrefs.GetInt("_control") == 1 ? true : false;
-            directionControl = PlayerPrefs.GetInt("_control") == 2 ? true : false;
+            buttonsControl = PlayerPrefs.GetInt("_control") == 0;
+            isAcceleration = PlayerPrefs.GetInt("_control") == 1;
+            directionControl = PlayerPrefs.GetInt("_control") == 2;
         }
         catch (Exception)
         {
@@ -600,8 +600,8 @@ public class GasScript : MonoBehaviour
         {
             if (buttonsControl)
             {
-                Touch[] array = Input.touches;
-                int length = array.Length;
+                Touch[] touches = Input.touches;
+                int length = touches.Length;
 
                 // Every touch writes the shared value, so when several touches lie on the arrows
                 // the last one in the array decides. Steering returns to 0 only when a touch ends
@@ -609,7 +609,7 @@ public class GasScript : MonoBehaviour
                 // place.
                 for (int i = 0; i < length; i++)
                 {
-                    var touch = array[i];
+                    var touch = touches[i];
                     if (left.HitTest(touch.position) && touch.phase != TouchPhase.Ended)
                     {
                         steerAxisStatic = -1;
@@ -670,8 +670,8 @@ public class GasScript : MonoBehaviour
         }
 
         Touch touch;
-        Touch[] array = Input.touches;
-        int length = array.Length;
+        Touch[] touches = Input.touches;
+        int length = touches.Length;
 
         // One-shot buttons (horn, respawn, camera) are set to 1 only on the touch's Began phase
         // and are 0 on every other frame, so each is true for at most one frame.
@@ -679,7 +679,7 @@ public class GasScript : MonoBehaviour
         changeCamPosButtonStatic = 0;
         for (int i = 0; i < length; i++)
         {
-            touch = array[i];
+            touch = touches[i];
             if (restart.HitTest(touch.position) && touch.phase == TouchPhase.Began)
             {
                 PlayHorn();
@@ -734,15 +734,13 @@ public class GasScript : MonoBehaviour
 
         if (isDrag)
         {
-            int length2 = array.Length;
-
             // A shift button is 1 only on a frame where a touch begins on it, whatever the other
             // touches do.
             upShiftButtonStatic = 0;
             downShiftButtonStatic = 0;
-            for (int i = 0; i < length2; i++)
+            for (int i = 0; i < length; i++)
             {
-                touch = array[i];
+                touch = touches[i];
                 if (shiftUp.HitTest(touch.position) && touch.phase == TouchPhase.Began)
                 {
                     upShiftButtonStatic = 1;
@@ -756,10 +754,9 @@ public class GasScript : MonoBehaviour
         }
         else
         {
-            int length3 = array.Length;
-            for (int i = 0; i < length3; i++)
+            for (int i = 0; i < length; i++)
             {
-                touch = array[i];
+                touch = touches[i];
                 // In tilt mode the left-hand handbrake is used. In every other mode the right-hand
                 // one is used. Either way, the texture swap shows the pressed state.
                 if (!isAcceleration || this.buttonsControl)
@@ -922,8 +919,8 @@ public class GasScript : MonoBehaviour
 
         // Scores are the car's drift distance and the larger of its air distance and air height,
         // each rounded to a whole number.
-        driftScore = Mathf.Round(car.driftDist * 1);
-        jumpScore = Mathf.Round(Mathf.Max(car.airDistance, car.airHeight) * 1);
+        driftScore = Mathf.Round(car.driftDist);
+        jumpScore = Mathf.Round(Mathf.Max(car.airDistance, car.airHeight));
 
         // The yellow test runs first, so a drift of 50 with a jump of 150 shows yellow, not green.
         // Green appears only when neither score is in the range 25 to 99.
