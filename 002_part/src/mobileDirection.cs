@@ -50,7 +50,7 @@ public class mobileDirection : MonoBehaviour
 		direksiyonEbat = Screen.width / 4;
 		// GUI space has its origin at the top-left, so RectY counts up from the bottom edge. The
 		// rect is centred on the scaled point.
-		direksiyonKonum = new Rect(((float) (RectX * direksiyonEbat / 256)) - direksiyonEbat / 2, ((float) Screen.height) - ((float) (RectY * direksiyonEbat / 256)) - direksiyonEbat / 2, direksiyonEbat, direksiyonEbat);
+		direksiyonKonum = new Rect(RectX * direksiyonEbat / 256 - direksiyonEbat / 2, Screen.height - RectY * direksiyonEbat / 256 - direksiyonEbat / 2, direksiyonEbat, direksiyonEbat);
 		direksiyonTutuluyor = false;
 		// The centre is kept in touch space, origin bottom-left, hence the flip by Screen.height.
 		direksiyonMerkez = new Vector2(direksiyonKonum.x + direksiyonKonum.width * 0.5f, Screen.height - direksiyonKonum.y - direksiyonKonum.height * 0.5f);
@@ -70,28 +70,26 @@ public class mobileDirection : MonoBehaviour
 		if (direksiyonTutuluyor)
 		{
 			Vector2 parmakKonum = default(Vector2);
-			int inttempTouchesCount = 0;
-			Touch[] tempTouches = Input.touches;
-			for (int tempTouchesLen = tempTouches.Length; inttempTouchesCount < tempTouchesLen; inttempTouchesCount++)
+			foreach (Touch touch in Input.touches)
 			{
-				if (tempTouches[inttempTouchesCount].fingerId == parmakId)
+				if (touch.fingerId == parmakId)
 				{
-					parmakKonum = tempTouches[inttempTouchesCount].position;
-					if (tempTouches[inttempTouchesCount].phase == TouchPhase.Ended || tempTouches[inttempTouchesCount].phase == TouchPhase.Canceled)
+					parmakKonum = touch.position;
+					if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
 						direksiyonTutuluyor = false;
 				}
 			}
 			// Vector2.Angle is unsigned, 0 to 180, so the finger's side of the centre picks the
 			// sign below.
-			float temp = Vector2.Angle(Vector2.up, parmakKonum - direksiyonMerkez);
+			float parmakAcisi = Vector2.Angle(Vector2.up, parmakKonum - direksiyonMerkez);
 			// Touches within 20 pixels of the centre are ignored, because the angle jumps there.
 			if (!(Vector2.Distance(parmakKonum, direksiyonMerkez) <= 20f))
 			{
 				if (parmakKonum.x <= direksiyonMerkez.x)
-					direksiyonEgim += temp - direksiyonEskiEgim;
+					direksiyonEgim += parmakAcisi - direksiyonEskiEgim;
 				else
 				{
-					direksiyonEgim -= temp - direksiyonEskiEgim;
+					direksiyonEgim -= parmakAcisi - direksiyonEskiEgim;
 				}
 			}
 			// Clamp to plus or minus maksimumDonusAcisi. The default of 500 lets the wheel turn
@@ -101,20 +99,20 @@ public class mobileDirection : MonoBehaviour
 			else if (direksiyonEgim < -maksimumDonusAcisi)
 					direksiyonEgim = -maksimumDonusAcisi;
 			// Kept for the next frame so only the change in angle is applied.
-			direksiyonEskiEgim = temp;
+			direksiyonEskiEgim = parmakAcisi;
 		}
 		else
 		{
-			foreach (Touch tempTouch in Input.touches)
+			foreach (Touch touch in Input.touches)
 			{
 				// Only a touch beginning or resting inside the wheel grabs it. The rect test flips
 				// y back into GUI space.
-				if (tempTouch.phase == TouchPhase.Moved || tempTouch.phase == TouchPhase.Stationary || tempTouch.phase == TouchPhase.Began)
-					if (direksiyonKonum.Contains(new Vector2(tempTouch.position.x, Screen.height - tempTouch.position.y)))
+				if (touch.phase == TouchPhase.Moved || touch.phase == TouchPhase.Stationary || touch.phase == TouchPhase.Began)
+					if (direksiyonKonum.Contains(new Vector2(touch.position.x, Screen.height - touch.position.y)))
 					{
 						direksiyonTutuluyor = true;
-						direksiyonEskiEgim = Vector2.Angle(Vector2.up, tempTouch.position - direksiyonMerkez);
-						parmakId = tempTouch.fingerId;
+						direksiyonEskiEgim = Vector2.Angle(Vector2.up, touch.position - direksiyonMerkez);
+						parmakId = touch.fingerId;
 					}
 			}
 			if (!Mathf.Approximately(0, direksiyonEgim))
@@ -132,17 +130,16 @@ public class mobileDirection : MonoBehaviour
 				}
 			}
 		}
-		return;
 	}
 
 	public virtual void OnGUI()
 	{
-		Matrix4x4 useless = GUI.matrix;
+		Matrix4x4 eskiMatris = GUI.matrix;
 		// Rotating GUI.matrix turns the drawn texture. Restoring it afterwards keeps later GUI
 		// draws unrotated.
 		GUIUtility.RotateAroundPivot(-direksiyonEgim, direksiyonKonum.center + deltaPivot);
 		GUI.DrawTexture(direksiyonKonum, direksiyonTexture);
-		GUI.matrix = useless;
+		GUI.matrix = eskiMatris;
 	}
 
 	public virtual void Main()
