@@ -164,18 +164,18 @@ public class AICarScript : MonoBehaviour
 		if (isPolice)
 		{
 			distFromPath = 10f;
-			VehicleParent[] mainCar = (VehicleParent[]) FindObjectsOfType(typeof(VehicleParent));
+			VehicleParent[] cars = (VehicleParent[]) FindObjectsOfType(typeof(VehicleParent));
 			Transform mainCarObj = null;
-			for (int k = 0; k < mainCar.Length; k++)
+			for (int k = 0; k < cars.Length; k++)
 			{
-				VehicleParent mainC = mainCar[k];
-				if (!mainC.ai)
+				VehicleParent car = cars[k];
+				if (!car.ai)
 				{
-					mainCarObj = mainC.transform;
+					mainCarObj = car.transform;
 				}
 			}
 			inUse = mainCarObj;
-			steerVector = transform.InverseTransformPoint(new Vector3(inUse.position.x, inUse.position.y, inUse.position.z));
+			steerVector = transform.InverseTransformPoint(inUse.position);
 			// x / magnitude is the sine of the angle to the target. Times maxSteer 15, anything
 			// beyond about 4 degrees off gives full lock.
 			newSteer = Mathf.Clamp(maxSteer * (steerVector.x / steerVector.magnitude), -1f, 1f);
@@ -206,7 +206,7 @@ public class AICarScript : MonoBehaviour
 		else if (isRacer)
 		{
 			inUse = path[currentPathObj] as Transform;
-			steerVector = transform.InverseTransformPoint(new Vector3(inUse.position.x, inUse.position.y, inUse.position.z));
+			steerVector = transform.InverseTransformPoint(inUse.position);
 			newSteer = Mathf.Clamp(maxSteer * (steerVector.x / steerVector.magnitude), -1f, 1f);
 			distance = Vector3.Distance(transform.position, inUse.transform.position);
 			// The waypoint counts as reached within distFromPath.
@@ -243,7 +243,7 @@ public class AICarScript : MonoBehaviour
 				{
 					// Here time accumulates seconds. Blocked ahead for over 3 s, the car is placed
 					// on the current waypoint with its rotation.
-					time += 1f * Time.deltaTime;
+					time += Time.deltaTime;
 					isBreaking = 1f;
 					accelInput = -1f;
 					if (time > 3f)
@@ -328,7 +328,7 @@ public class AICarScript : MonoBehaviour
 		brakeInput = isBreaking;
 		ebrakeInput = isBreaking;
 		// Set only when isBreaking is exactly 1.
-		ebrakeBoolean = ebrakeInput == 1f ? true : false; 
+		ebrakeBoolean = ebrakeInput == 1f;
 	}
 
 	/// <summary>
@@ -337,9 +337,9 @@ public class AICarScript : MonoBehaviour
 	/// </summary>
 	public virtual bool ControlCollision(Vector3 yon, float Reach)
 	{
-		Vector3 ileri = transform.TransformDirection(yon);
-		Debug.DrawRay(transform.position, ileri * Reach, Color.red);
-		if (Physics.Raycast(transform.position, ileri, out hit, Reach)) 
+		Vector3 dunyaYonu = transform.TransformDirection(yon);
+		Debug.DrawRay(transform.position, dunyaYonu * Reach, Color.red);
+		if (Physics.Raycast(transform.position, dunyaYonu, out hit, Reach)) 
 		{
 			RayHit = true;
 		}
@@ -356,14 +356,14 @@ public class AICarScript : MonoBehaviour
 	{
 		if (enabled && collision.contacts.Length > 0 && isRandom)
 		{
-			float dacDeg = Vector3.Dot(transform.forward, collision.contacts[0].normal);
+			float contactDot = Vector3.Dot(transform.forward, collision.contacts[0].normal);
 			// Head-on or rear contacts (|dot| over 0.8) bring the next throttle choice forward one
 			// interval. Side contacts bring the next steer choice forward.
-			if (dacDeg > 0.8f || !(dacDeg >= -0.8f))
+			if (contactDot > 0.8f || !(contactDot >= -0.8f))
 			{
 				m_nextThrottleTime -= throttleInterval;
 			}
-			if (dacDeg > -0.4f && dacDeg < 0.4f)
+			if (contactDot > -0.4f && contactDot < 0.4f)
 			{
 				m_nextSteerTime -= steerInterval;
 			}
