@@ -70,16 +70,13 @@ public class RaceManager : MonoBehaviour
 	{
 		spikes = GameObject.FindGameObjectsWithTag("Spikes");
 		racersLenghtDynamic = racersLenght;
-		RaceManager manager = this;
 		// Drag races count as races, so either flag turns on the countdown lights and racer AI.
 		// TryParse leaves a flag false when its key is missing, as on a first run.
-		bool isRacing;
 		bool.TryParse(PlayerPrefs.GetString("isRace"), out isRacing);
 		if (!isRacing)
 		{
 			bool.TryParse(PlayerPrefs.GetString("isDrag"), out isRacing);
 		}
-		manager.isRacing = isRacing;
 		bool.TryParse(PlayerPrefs.GetString("isPursuit"), out isPursuit);
 		if (isRacing)
 				isLikeADrunk = false;
@@ -126,8 +123,8 @@ public class RaceManager : MonoBehaviour
 				UnityEngine.Object.Instantiate(policePrefabs[0].transform, new Vector3(spawnPoint.position.x + 2.5f, spawnPoint.position.y, spawnPoint.position.z - 30), Quaternion.identity);
 		else if (racersLenght - 1 > 0)
 		{
-			int temp = UnityEngine.Random.Range(0, racerPrefabs.Length);
-			UnityEngine.Object.Instantiate(racerPrefabs[temp].transform, new Vector3(spawnPoint.position.x + 3f, spawnPoint.position.y, spawnPoint.position.z), Quaternion.identity);
+			int racerIndex = UnityEngine.Random.Range(0, racerPrefabs.Length);
+			UnityEngine.Object.Instantiate(racerPrefabs[racerIndex].transform, new Vector3(spawnPoint.position.x + 3f, spawnPoint.position.y, spawnPoint.position.z), Quaternion.identity);
 		}
 	}
 
@@ -211,7 +208,7 @@ public class RaceManager : MonoBehaviour
 				racers[i].transform.rigidbody.constraints = RigidbodyConstraints.FreezePositionZ;
 			}
 		}
-		VehicleParent temp = finish.triggedObj;
+		VehicleParent finisher = finish.triggedObj;
 		bool cpTrigged = cp.trigged;
 		// Places fill in order of distinct finishers, and a car crossing again is not added twice.
 		if (finish.trigged)
@@ -219,15 +216,15 @@ public class RaceManager : MonoBehaviour
 			// Unity's object-to-bool test treats an empty or destroyed slot as free.
 			if (!winners[0])
 			{
-				winners[0] = temp;
+				winners[0] = finisher;
 			}
-			if (winners[0] && !winners[1] && (winners[0] != temp))
+			if (winners[0] && !winners[1] && (winners[0] != finisher))
 			{
-				winners[1] = temp;
+				winners[1] = finisher;
 			}
-			if (winners[0] && winners[1] && !winners[2] && (winners[0] != temp) && (winners[1] != temp))
+			if (winners[0] && winners[1] && !winners[2] && (winners[0] != finisher) && (winners[1] != finisher))
 			{
-				winners[2] = temp;
+				winners[2] = finisher;
 			}
 			// The score is shown only for a place held by a non-AI car, and only after the
 			// checkpoint was passed. Empty places are skipped.
