@@ -28,7 +28,7 @@ public class AIPath : MonoBehaviour
 		// The last child keeps its rotation.
 		if (isLook)
 		{
-			float pathChildCount = transform.childCount - 1;
+			int pathChildCount = transform.childCount - 1;
 			for (int i = 0; i < pathChildCount; i++)
 			{
 				transform.GetChild(i).LookAt(transform.GetChild(i + 1));

@@ -28,7 +28,7 @@ public class MusicChanger : MonoBehaviour
 		// Shows the track name only during the first ten seconds of the scene.
 		if (!(pastTime >= 10))
 		{
-			GUI.Label(new Rect((float) (Screen.width / 2 - 150), (float) 150, (float) 300, (float) 50), "Music: " + audioC[(int) level].name, style);
+			GUI.Label(new Rect(Screen.width / 2 - 150, 150, 300, 50), "Music: " + audioC[(int) level].name, style);
 		}
 	}
 

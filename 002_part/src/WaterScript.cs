@@ -22,8 +22,7 @@ public class WaterScript : MonoBehaviour
 	public virtual void OnTriggerStay(Collider trig)
 	{
 		forceFactor = !ignoreWheelColliders ? 1f : 3f;
-		bool flag = ignoreWheelColliders;
-		if (trig.attachedRigidbody != null && (!flag || (flag && trig.GetType() != typeof(WheelCollider) && trig.GetComponent(typeof(WheelEnhance)) == null)))
+		if (trig.attachedRigidbody != null && (!ignoreWheelColliders || (trig.GetType() != typeof(WheelCollider) && trig.GetComponent(typeof(WheelEnhance)) == null)))
 		{
 			Vector3 velocity = trig.attachedRigidbody.GetPointVelocity(trig.bounds.center);
 			// Drag against the point velocity, scaled 0.1 - 0.1*dot: zero when moving with the

@@ -37,14 +37,12 @@ public class WheelEnhance : MonoBehaviour
 	public virtual void FixedUpdate()
 	{
 		// localEulerAngles returns a copy, so each axis is edited on a local and written back.
-		float wheelSteerAngle = wheelCol.steerAngle;
-		Vector3 _t = transform.localEulerAngles;
-		_t.y = wheelSteerAngle;
-		transform.localEulerAngles = _t;
-		float wheelCamber = wheelColScript.camber;
-		Vector3 _t2 = transform.localEulerAngles;
-		_t2.z = wheelCamber;
-		transform.localEulerAngles = _t2;
+		Vector3 steerAngles = transform.localEulerAngles;
+		steerAngles.y = wheelCol.steerAngle;
+		transform.localEulerAngles = steerAngles;
+		Vector3 camberAngles = transform.localEulerAngles;
+		camberAngles.z = wheelColScript.camber;
+		transform.localEulerAngles = camberAngles;
 		// Handbrake uses the sideways value. In manual mode the foot brake scales with the axis,
 		// e.g. grip 1, wideFric 1, axis 0.5 gives 0.15.
 		if (wheelColScript.ebrake && GasScript.ebrakeButtonStatic)
