@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using UnityScript.Lang;
 using Array = UnityScript.Lang.Array;
 
 /// <summary>
@@ -129,23 +128,9 @@ public class AICarScript : MonoBehaviour
 		// root, then its children in hierarchy order.
 		path_objs = (Array) pathGroup[UnityEngine.Random.Range(0, pathGroup.Length)].GetComponentsInChildren(typeof(Transform));
 		path = new Array();
-		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(path_objs);
-		try
+		foreach (Transform pathPoint in path_objs)
 		{
-			while (enumerator.MoveNext())
-			{
-				Transform pathPoint = (Transform) enumerator.Current;
-				path.Add(pathPoint);
-				UnityRuntimeServices.Update(enumerator, pathPoint);
-			}
-		}
-		finally
-		{
-			IDisposable disp = enumerator as IDisposable;
-			if (disp != null)
-			{
-				disp.Dispose();
-			}
+			path.Add(pathPoint);
 		}
 	}
 

@@ -1,7 +1,5 @@
 using System;
-using System.Collections;
 using UnityEngine;
-using UnityScript.Lang;
 using Array = UnityScript.Lang.Array;
 
 [Serializable]
@@ -47,23 +45,9 @@ public class AIPath : MonoBehaviour
 		// matching AICarScript's path.
 		Array pathTransforms = (Array) transform.GetComponentsInChildren(typeof(Transform));
 		path = new Array();
-		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(pathTransforms);
-		try
+		foreach (Transform pathPoint in pathTransforms)
 		{
-			while (enumerator.MoveNext())
-			{
-				Transform pathPoint = (Transform) enumerator.Current;
-				path.Add(pathPoint);
-				UnityRuntimeServices.Update(enumerator, pathPoint);
-			}
-		}
-		finally
-		{
-			IDisposable disp = enumerator as IDisposable;
-			if (disp != null)
-			{
-				disp.Dispose();
-			}
+			path.Add(pathPoint);
 		}
 		for (int i = 0; i < path.length; i++)
 		{

@@ -1,5 +1,5 @@
-// UnityScript runtime stand-in (not the real runtime): the dynamic Array and the enumeration
-// helpers that UnityScript's compiled code calls.
+// UnityScript runtime stand-in (not the real runtime): the dynamic Array that UnityScript's
+// compiled code uses.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -20,13 +20,5 @@ namespace UnityScript.Lang
             foreach (object value in values) array.Add(value);
             return array;
         }
-    }
-
-    public static class UnityRuntimeServices
-    {
-        public static IEnumerator GetEnumerator(object enumerable) => ((IEnumerable) enumerable).GetEnumerator();
-
-        /// <summary>Writes a changed value-type element back; the game enumerates only references.</summary>
-        public static void Update(IEnumerator enumerator, object newValue) { }
     }
 }
